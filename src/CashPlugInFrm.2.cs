@@ -7,23 +7,12 @@ using System.Threading.Tasks;
 
 using MelreRo.FenneVex.PluginApi;
 using MelreRo.FenneVex.Domain.Model;
-using MelreRo.FenneVex.Module.BarMobilePay;
 using MelreRo.FenneVex.Common;
-using MelreRo.FenneVex.PluginApi.Control;
 using MelreRo.FenneVex.ServiceInterface;
-using MelreRo.FenneVex.Domain.Model.Cash;
 using MelreRo.FenneVex.Application;
 using MelreRo.FenneVex.Resources;
 using MelreRo.FenneVex.Domain.Enum;
-using MelreRo.FenneVex.Domain.Model.LocalDB;
-using MelreRo.FenneVex.Infrastructure.NetFrame.Http;
 using MelreRo.FenneVex.Plugin.Cash.Controls;
-using MelreRo.FenneVex.Plugin.Cash.Domain.Service.Cash;
-using MelreRo.FenneVex.Plugin.Cash.Service;
-using MelreRo.FenneVex.Plugin.Cash.PayPlugIn;
-using MelreRo.FenneVex.Plugin.Cash.WatchListPlugIn;
-using MelreRo.FenneVex.Domain.Dictionary;
-using MelreRo.FenneVex.Domain.Enum.Mixpay;
 
 namespace MelreRo.FenneVex.Plugin.Cash
 {
@@ -192,7 +181,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 // GetLocalDBDataList runs off the UI thread.
                 Task.Factory.StartNew(() =>
                 {
-                    GetLocalDBDataList(orderId: orderId, payMent: payMent, payStatus: payStatus, startItme: iStartTime, endTime: iEndTime, page: page);
+                    GetLocalDBDataList(orderId: orderId, payMent: payMent, payStatus: payStatus, startTime: iStartTime, endTime: iEndTime, page: page);
                 });
             }
           

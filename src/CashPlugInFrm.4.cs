@@ -1,11 +1,9 @@
 using System;
 using System.Windows.Forms;
 using MelreRo.FenneVex.PluginApi;
-using MelreRo.FenneVex.Domain.Repository;
 using MelreRo.FenneVex.Domain.Model;
 using MelreRo.FenneVex.Domain.Enum;
 using MelreRo.FenneVex.Application;
-using MelreRo.FenneVex.Infrastructure.CoreHelper;
 using MelreRo.FenneVex.Domain;
 using MelreRo.FenneVex.Common;
 using MelreRo.FenneVex.Domain.Config;
@@ -13,18 +11,10 @@ using MelreRo.FenneVex.Infrastructure.Repository;
 using MelreRo.FenneVex.Plugin.Cash.Controls;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using MelreRo.FenneVex.Domain.Mapper;
 using System.Text.RegularExpressions;
-using MelreRo.FenneVex.Infrastructure.Services;
 using System.Drawing;
 using System.Linq;
-using MelreRo.FenneVex.Domain.Base;
-using MelreRo.FenneVex.Plugin.Cash.Core.Service;
 using MelreRo.FenneVex.Module.MobilePay;
-using MelreRo.FenneVex.Module.MobilePay.States;
-using MelreRo.FenneVex.Module.MobilePay.Payment.Weixin;
-using MelreRo.FenneVex.Module.MobilePay.Payment.Alipay;
-using MelreRo.FenneVex.Module.MobilePay.Payment.Baidu;
 
 namespace MelreRo.FenneVex.Plugin.Cash
 {

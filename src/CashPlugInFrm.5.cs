@@ -2,7 +2,6 @@ using MelreRo.FenneVex.Domain.Model;
 using MelreRo.FenneVex.Infrastructure;
 using MelreRo.FenneVex.PluginApi;
 using MelreRo.FenneVex.Resources;
-using MelreRo.FenneVex.Resources.StaticModel;
 using System;
 using System.Drawing.Drawing2D;
 using System.Threading.Tasks;
@@ -16,7 +15,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
         /// Advances a step counter: step 0 activates the payment channel with the entered amount,
         /// step 1 validates any selected coupon and confirms, step 2 deactivates the channel.
         /// </summary>
-        private void cy()
+        private void Pay()
         {
             //判断充值金额的输入框，是否可用
             if (!lblEnter.Enabled)

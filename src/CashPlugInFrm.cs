@@ -174,6 +174,8 @@ namespace MelreRo.FenneVex.Plugin.Cash
             SetPersionMasker(false);//默认。以防加载时数据库等慢时，窗体没有及时验证权限
             _otherService = new OtherService(new OtherRespository(new CommonResultRepository()));
             _userService = new UserService(new UserRepository(new CommonResultRepository()));
+            printService = new Common.Printer.PrintService(_cashWaterService);
+            payChannelControl.Init(_cashWaterService, printService);
             _macAddress = ComputerUtil.Instance.GetMacAddress();
             _menuActQueue = new System.Collections.Concurrent.ConcurrentQueue<string>();
             CheckMenuActionNum();

@@ -1,0 +1,166 @@
+using System;
+using System.Drawing;
+using System.Globalization;
+using System.Windows.Forms;
+using MelreRo.FenneVex.Application;
+using MelreRo.FenneVex.Common;
+using MelreRo.FenneVex.Domain.Enum;
+using MelreRo.FenneVex.Domain.Model;
+
+namespace MelreRo.FenneVex.Plugin.Cash.Controls
+{
+    /// <summary>
+    /// 结算
+    /// </summary>
+    public class AccountFrm : Form
+    {
+        private static readonly string[] ChannelNames = { "支付宝", "微信", "百度钱包", "翼支付", "现金" };
+        private static readonly string[] ChannelPayments = { "支付宝", "微信", "百度钱包", "翼支付", "cash" };
+        private static readonly string[] ChannelLabelNames = { "lblAlipay", "lblWxpay", "lblBdpay", "lblBestpay", "lblCashpay" };
+
+        private readonly ICashWaterService _cashWaterService;
+        private readonly ICashService _cashService;
+        private readonly int _startTime;
+        private readonly int _endTime;
+        private readonly int[] _paidNums = new int[5];
+        private readonly decimal[] _amounts = new decimal[5];
+
+        public AccountFrm(string date, ICashWaterService cashWaterService, ICashService cashService)
+        {
+            _cashWaterService = cashWaterService;
+            _cashService = cashService;
+
+            DateTime start = ParseDate(date);
+            DateTime end = DateTime.Now;
+            _startTime = UnixTimeUtil.GetUnixTime(start);
+            _endTime = UnixTimeUtil.GetUnixTime(end);
+
+            for (int i = 0; i < ChannelPayments.Length; i++)
+            {
+                WaterOrderInfo info = new WaterOrderInfo();
+                _cashWaterService.GetOrderList(null, ChannelPayments[i], -1, _startTime, _endTime, info, new Page { CurrentPage = 1, PageSize = 1 });
+                _paidNums[i] = info.OrderNum;
+                _amounts[i] = info.Amount;
+            }
+
+            InitControls(start.ToString("yyyy-MM-dd HH:mm:ss"), end.ToString("yyyy-MM-dd HH:mm:ss"));
+        }
+
+        private void InitControls(string startText, string endText)
+        {
+            Text = "结算";
+            Font = new Font("Microsoft YaHei", 9F);
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            StartPosition = FormStartPosition.CenterParent;
+            MaximizeBox = false;
+            MinimizeBox = false;
+            ShowInTaskbar = false;
+            ClientSize = new Size(320, 290);
+
+            int top = 20;
+            AddLabel("lblStartTime", "开始时间：" + startText, top);
+            top += 28;
+            AddLabel("lblEndTime", "结束时间：" + endText, top);
+            top += 38;
+            for (int i = 0; i < ChannelNames.Length; i++)
+            {
+                AddLabel(ChannelLabelNames[i], string.Format("{0}：{1}元 / {2}笔", ChannelNames[i], _amounts[i].ToString("F2"), _paidNums[i]), top);
+                top += 28;
+            }
+
+            Button btnOk = new Button();
+            btnOk.Name = "btnOk";
+            btnOk.Text = "确认结算";
+            btnOk.Size = new Size(90, 30);
+            btnOk.Location = new Point(110, top + 12);
+            btnOk.Click += btnOk_Click;
+            Controls.Add(btnOk);
+
+            Button btnCancel = new Button();
+            btnCancel.Name = "btnCancel";
+            btnCancel.Text = "取消";
+            btnCancel.Size = new Size(90, 30);
+            btnCancel.Location = new Point(210, top + 12);
+            btnCancel.DialogResult = DialogResult.Cancel;
+            Controls.Add(btnCancel);
+
+            CancelButton = btnCancel;
+        }
+
+        private void AddLabel(string name, string text, int top)
+        {
+            Label label = new Label();
+            label.Name = name;
+            label.Text = text;
+            label.AutoSize = true;
+            label.Location = new Point(30, top);
+            Controls.Add(label);
+        }
+
+        private void btnOk_Click(object sender, EventArgs e)
+        {
+            SettlementItem item = new SettlementItem
+            {
+                GuidValue = Guid.NewGuid().ToString(),
+                StartTime = _startTime,
+                EndTime = _endTime,
+                Alipay_paid_num = _paidNums[0],
+                Alipay_total_pri_paymoney = (float)_amounts[0],
+                Wxpay_paid_num = _paidNums[1],
+                Wxpay_total_pri_paymoney = (float)_amounts[1],
+                Bdpay_paid_num = _paidNums[2],
+                Bdpay_total_pri_paymoney = (float)_amounts[2],
+                Bestpay_paid_num = _paidNums[3],
+                Bestpay_total_pri_paymoney = (float)_amounts[3],
+                Cashpay_paid_num = _paidNums[4],
+                Cashpay_total_pri_paymoney = (float)_amounts[4],
+                PrintStatus = 0
+            };
+
+            try
+            {
+                _cashWaterService.UpdateSettlement(item);
+            }
+            catch (Exception ex)
+            {
+                LogUtil.BehaviorLog(string.Format("AccountFrm save failed: {0}", ex.Message));
+                LFMessageBox.Show("结算失败，请稍后再试！", "提示");
+                return;
+            }
+
+            try
+            {
+                ResultModel printResult = _cashWaterService.PrintSettlementVoucher(item, false);
+                if (printResult != null && printResult.Result == ResultCode.Success)
+                {
+                    item.PrintStatus = 1;
+                    _cashWaterService.UpdateSettlement(item);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogUtil.BehaviorLog(string.Format("AccountFrm print failed: {0}", ex.Message));
+            }
+
+            DialogResult = DialogResult.OK;
+            Close();
+        }
+
+        private static DateTime ParseDate(string date)
+        {
+            DateTime value;
+            if (!string.IsNullOrWhiteSpace(date))
+            {
+                if (DateTime.TryParseExact(date.Trim(), "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out value))
+                {
+                    return value;
+                }
+                if (DateTime.TryParse(date.Trim(), out value))
+                {
+                    return value;
+                }
+            }
+            return DateTime.Today;
+        }
+    }
+}
