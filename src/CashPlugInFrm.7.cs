@@ -29,8 +29,8 @@ namespace MelreRo.FenneVex.Plugin.Cash
         private string summarytime_e;
 
         /// <summary>
-        /// 颜色设置：the host's colour on the open view's menu label, the enter key, the amount and
-        /// the action labels.
+        /// 颜色设置：the host's colour on the open view's menu label, the amount and the action
+        /// labels.
         /// </summary>
         private void InitControlColor()
         {
@@ -42,7 +42,6 @@ namespace MelreRo.FenneVex.Plugin.Cash
                     pair.Item1.ForeColor = normal;
                 }
             }
-            lblEnter.BackColor = normal;
             lblMoney.ForeColor = normal;
             lblSignOut.ForeColor = lblSearch.ForeColor = lblSummarySearch.ForeColor = lblSummaryPrint.ForeColor = normal;
         }

@@ -270,7 +270,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
 
             payChannelControl.Name = "payChannelControl";
             payChannelControl.Location = new Point(20, 122);
-            payChannelControl.Size = new Size(330, 380);
+            payChannelControl.Size = new Size(246, 380);
             payChannelControl.Visible = false;
 
             // plKeyborderContainer
