@@ -104,7 +104,8 @@ namespace CashPlugIn.Tests
                 Action<Form> answer;
                 if (form.Visible && Answers.TryGetValue(form.GetType(), out answer) && Answered.Add(form))
                 {
-                    answer(form);
+                    // Answered from the message loop, so that dialogs it opens are answered too.
+                    form.BeginInvoke(new Action(() => answer(form)));
                 }
             }
         }
