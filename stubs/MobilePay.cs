@@ -65,6 +65,7 @@ namespace MelreRo.FenneVex.Module.MobilePay
         public float Refunded { get; set; }
         public int RefundTime { get; set; }
         public int RefundCount { get; set; }
+        internal readonly TaskCompletionSource<bool> Cancelled = new TaskCompletionSource<bool>();
     }
 
     public class MobilePay
@@ -105,7 +106,8 @@ namespace MelreRo.FenneVex.Module.MobilePay
             {
                 return Task.FromResult(Complete(order, "现金支付"));
             }
-            return Task.Delay(ConfirmDelay).ContinueWith(t => Complete(order, string.Format("{0}****{1}", 130 + Math.Abs(orderId.GetHashCode() % 60), orderId.Substring(Math.Max(0, orderId.Length - 4)))));
+            // The buyer confirms after the delay, unless the payment is cancelled before.
+            return Task.WhenAny(Task.Delay(ConfirmDelay), order.Cancelled.Task).ContinueWith(t => Complete(order, string.Format("{0}****{1}", 130 + Math.Abs(orderId.GetHashCode() % 60), orderId.Substring(Math.Max(0, orderId.Length - 4)))));
         }
 
         PayResponse Complete(GatewayOrder order, string buyer)
@@ -140,6 +142,7 @@ namespace MelreRo.FenneVex.Module.MobilePay
                     return false;
                 }
                 order.IsRefund = 1;
+                order.Cancelled.TrySetResult(true);
                 return true;
             }
         }

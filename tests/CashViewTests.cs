@@ -159,13 +159,12 @@ namespace CashPlugIn.Tests
                 Assert.Equal("0", Ui.Get<Label>(form, "lblMoney").Text);
 
                 // Esc while the buyer has not yet confirmed cancels the payment.
-                PayManager.Instance.CurrentMobilePay.ConfirmDelay = 1000;
+                PayManager.Instance.CurrentMobilePay.ConfirmDelay = 60000;
                 Ui.Click(form, "lblK9", "lblEnter", "lblEnter");
                 Ui.Pump(() => Ui.Get<ListView>(form, "lvWaterPreview").Items.Count == 1);
                 Assert.Equal("待付款", Ui.Cell(form, "lvWaterPreview", 0, 6));
                 Ui.Key(form, Keys.Escape);
                 Ui.Pump(() => Ui.Cell(form, "lvWaterPreview", 0, 6) == "已撤销");
-                PayManager.Instance.CurrentMobilePay.ConfirmDelay = 300;
                 Assert.Equal("0", Ui.Get<Label>(form, "lblSuccessCount").Text);
             });
         }

@@ -65,6 +65,7 @@ namespace CashPlugIn.Tests
                 var timer = new System.Windows.Forms.Timer { Interval = 30 };
                 timer.Tick += (sender, e) => AnswerDialogs();
                 timer.Start();
+                MelreRo.FenneVex.Module.MobilePay.PayManager.Instance.CurrentMobilePay.ConfirmDelay = 300;
                 Store = new CashWaterService();
                 var form = new CashPlugInFrm(new HostAppContext(), new CashService(), Store);
                 try
