@@ -28,7 +28,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
             Font headFont = new Font("Microsoft YaHei", 9F, FontStyle.Bold);
             Color headBack = Color.FromArgb(240, 242, 245);
             Color headFore = Color.FromArgb(90, 96, 105);
-            Color buttonBack = Color.FromArgb(64, 150, 210);
+            Color buttonBack = Color.FromArgb(232, 240, 238);
             Color keyFore = Color.FromArgb(49, 54, 42);
 
             plMenu = new Panel();
@@ -498,7 +498,6 @@ namespace MelreRo.FenneVex.Plugin.Cash
             lblSearch.Location = new Point(645, 14);
             lblSearch.Size = new Size(80, 30);
             lblSearch.BackColor = buttonBack;
-            lblSearch.ForeColor = Color.White;
             lblSearch.TextAlign = ContentAlignment.MiddleCenter;
             lblSearch.Cursor = Cursors.Hand;
             lblSearch.Click += new System.EventHandler(lblSearch_Click);
@@ -637,7 +636,6 @@ namespace MelreRo.FenneVex.Plugin.Cash
             lblSignOut.Location = new Point(40, 14);
             lblSignOut.Size = new Size(90, 32);
             lblSignOut.BackColor = buttonBack;
-            lblSignOut.ForeColor = Color.White;
             lblSignOut.TextAlign = ContentAlignment.MiddleCenter;
             lblSignOut.Cursor = Cursors.Hand;
 
@@ -723,7 +721,6 @@ namespace MelreRo.FenneVex.Plugin.Cash
             lblSummarySearch.Location = new Point(470, 14);
             lblSummarySearch.Size = new Size(80, 30);
             lblSummarySearch.BackColor = buttonBack;
-            lblSummarySearch.ForeColor = Color.White;
             lblSummarySearch.TextAlign = ContentAlignment.MiddleCenter;
             lblSummarySearch.Cursor = Cursors.Hand;
             lblSummarySearch.Click += new System.EventHandler(lblSummarySearch_Click);
@@ -732,7 +729,6 @@ namespace MelreRo.FenneVex.Plugin.Cash
             lblSummaryPrint.Location = new Point(560, 14);
             lblSummaryPrint.Size = new Size(80, 30);
             lblSummaryPrint.BackColor = buttonBack;
-            lblSummaryPrint.ForeColor = Color.White;
             lblSummaryPrint.TextAlign = ContentAlignment.MiddleCenter;
             lblSummaryPrint.Cursor = Cursors.Hand;
             lblSummaryPrint.Click += new System.EventHandler(lblSummaryPrint_Click);

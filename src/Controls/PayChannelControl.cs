@@ -161,9 +161,9 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
         {
             int undone = _step;
             OrderItem pending = _pending;
-            if (_step == 2 && pending != null && PayManager.Instance.CurrentMobilePay.Cancel(pending.OrderId))
+            if (_step == 2 && pending != null)
             {
-                pending.Is_Cancel = (int)OrderStatusTypeEnum.Cancel;
+                PayManager.Instance.CurrentMobilePay.Cancel(pending.OrderId);
             }
             _step = 0;
             Visible = false;
@@ -189,6 +189,12 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
             else
             {
                 order.PayStatus = (int)PayStatusTypeEnum.Fail;
+                // A payment cancelled before the buyer confirmed it shows as cancelled.
+                GatewayOrder payment = PayManager.Instance.CurrentMobilePay.Find(order.OrderId);
+                if (payment != null && payment.IsRefund == (int)OrderStatusTypeEnum.Cancel)
+                {
+                    order.Is_Cancel = (int)OrderStatusTypeEnum.Cancel;
+                }
                 LogUtil.BehaviorLog(string.Format("pay {0} failed: {1}", order.OrderId, response.Message));
             }
             if (wasPending)
