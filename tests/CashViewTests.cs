@@ -1,8 +1,11 @@
+using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using MelreRo.FenneVex.Common;
 using MelreRo.FenneVex.Module.MobilePay;
+using MelreRo.FenneVex.Plugin.Cash.Controls;
 using Xunit;
 
 namespace CashPlugIn.Tests
@@ -134,6 +137,30 @@ namespace CashPlugIn.Tests
                 Ui.Pump(() => Ui.Get<Label>(form, "lblSuccessCount").Text == "2");
                 Assert.Equal("15.5", Ui.Get<Label>(form, "lblCashAmount").Text);
                 Assert.Equal("3", Ui.Cell(form, "lvWaterPreview", 0, 2));
+            });
+        }
+
+        [Fact]
+        public void TheRingChoiceIsKept()
+        {
+            Ui.Run(form =>
+            {
+                var shown = new System.Collections.Generic.List<bool>();
+                foreach (var ring in new[] { false, true })
+                {
+                    Ui.Answer<SettingRing>(dialog =>
+                    {
+                        var box = Ui.Find<CheckBox>(dialog, "chkRing");
+                        shown.Add(box.Checked);
+                        box.Checked = ring;
+                        Ui.Find<Button>(dialog, "btnOk").PerformClick();
+                    });
+                    Ui.Click(form, "lblRingSetting");
+                    Assert.Equal(ring, SettingRing.IsRing);
+                    Assert.Equal(ring ? "1" : "0", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ring.setting")));
+                }
+                // The dialog opens on the choice kept.
+                Assert.False(shown[1]);
             });
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Globalization;
 using System.Windows.Forms;
 using MelreRo.FenneVex.Application;
 using MelreRo.FenneVex.Common;
@@ -30,7 +29,7 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
             _cashWaterService = cashWaterService;
             _cashService = cashService;
 
-            DateTime start = ParseDate(date);
+            DateTime start = DateTime.Parse(date);
             DateTime end = DateTime.Now;
             _startTime = UnixTimeUtil.GetUnixTime(start);
             _endTime = UnixTimeUtil.GetUnixTime(end);
@@ -117,50 +116,15 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
                 PrintStatus = 0
             };
 
-            try
+            _cashWaterService.UpdateSettlement(item);
+            if (_cashWaterService.PrintSettlementVoucher(item, false).Result == ResultCode.Success)
             {
+                item.PrintStatus = 1;
                 _cashWaterService.UpdateSettlement(item);
-            }
-            catch (Exception ex)
-            {
-                LogUtil.BehaviorLog(string.Format("AccountFrm save failed: {0}", ex.Message));
-                LFMessageBox.Show("结算失败，请稍后再试！", "提示");
-                return;
-            }
-
-            try
-            {
-                ResultModel printResult = _cashWaterService.PrintSettlementVoucher(item, false);
-                if (printResult != null && printResult.Result == ResultCode.Success)
-                {
-                    item.PrintStatus = 1;
-                    _cashWaterService.UpdateSettlement(item);
-                }
-            }
-            catch (Exception ex)
-            {
-                LogUtil.BehaviorLog(string.Format("AccountFrm print failed: {0}", ex.Message));
             }
 
             DialogResult = DialogResult.OK;
             Close();
-        }
-
-        private static DateTime ParseDate(string date)
-        {
-            DateTime value;
-            if (!string.IsNullOrWhiteSpace(date))
-            {
-                if (DateTime.TryParseExact(date.Trim(), "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out value))
-                {
-                    return value;
-                }
-                if (DateTime.TryParse(date.Trim(), out value))
-                {
-                    return value;
-                }
-            }
-            return DateTime.Today;
         }
     }
 }

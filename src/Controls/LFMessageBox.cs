@@ -83,31 +83,12 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
 
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons)
         {
-            Form mainForm = null;
-            try
+            // Called off the UI thread, the box is shown on the thread of the first open form.
+            FormCollection forms = System.Windows.Forms.Application.OpenForms;
+            Form mainForm = forms.Count > 0 ? forms[0] : null;
+            if (mainForm != null && mainForm.IsHandleCreated && mainForm.InvokeRequired)
             {
-                if (System.Windows.Forms.Application.OpenForms.Count > 0)
-                {
-                    mainForm = System.Windows.Forms.Application.OpenForms[0];
-                }
-            }
-            catch (InvalidOperationException)
-            {
-                mainForm = null;
-            }
-
-            if (mainForm != null && !mainForm.IsDisposed && mainForm.IsHandleCreated && mainForm.InvokeRequired)
-            {
-                try
-                {
-                    return (DialogResult)mainForm.Invoke(new Func<DialogResult>(() => ShowCore(text, caption, buttons)));
-                }
-                catch (ObjectDisposedException)
-                {
-                }
-                catch (InvalidOperationException)
-                {
-                }
+                return (DialogResult)mainForm.Invoke(new Func<DialogResult>(() => ShowCore(text, caption, buttons)));
             }
             return ShowCore(text, caption, buttons);
         }

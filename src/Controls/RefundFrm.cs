@@ -129,19 +129,12 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
             Close();
         }
 
+        /// <summary>The received amount; blank counts as 0.</summary>
         private static decimal ParseMoney(string text)
         {
             decimal value;
-            if (string.IsNullOrWhiteSpace(text))
-            {
-                return 0;
-            }
-            if (decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out value)
-                || decimal.TryParse(text, NumberStyles.Number, CultureInfo.CurrentCulture, out value))
-            {
-                return value;
-            }
-            return 0;
+            decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out value);
+            return value;
         }
 
         private static string GetPayTime(string text)

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using MelreRo.FenneVex.Common;
 
 namespace MelreRo.FenneVex.Plugin.Cash.Controls
 {
@@ -11,8 +10,7 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
     /// </summary>
     public class SettingRing : Form
     {
-        private const string SettingFileName = "ring.setting";
-        private static readonly object Sync = new object();
+        private static readonly string SettingPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ring.setting");
         private static bool? _isRing;
 
         private readonly CheckBox chkRing;
@@ -20,35 +18,22 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
         private readonly Button btnCancel;
 
         /// <summary>
-        /// 收款成功时是否播放提示音
+        /// 收款成功时是否播放提示音：kept in ring.setting beside the program, "1" or "0"; on by default.
         /// </summary>
         public static bool IsRing
         {
             get
             {
-                lock (Sync)
+                if (!_isRing.HasValue)
                 {
-                    if (!_isRing.HasValue)
-                    {
-                        _isRing = ReadSetting();
-                    }
-                    return _isRing.Value;
+                    _isRing = !File.Exists(SettingPath) || File.ReadAllText(SettingPath).Trim() != "0";
                 }
+                return _isRing.Value;
             }
             set
             {
-                lock (Sync)
-                {
-                    _isRing = value;
-                    try
-                    {
-                        File.WriteAllText(GetSettingPath(), value ? "1" : "0");
-                    }
-                    catch (Exception ex)
-                    {
-                        LogUtil.BehaviorLog(string.Format("SettingRing save failed: {0}", ex.Message));
-                    }
-                }
+                _isRing = value;
+                File.WriteAllText(SettingPath, value ? "1" : "0");
             }
         }
 
@@ -96,36 +81,6 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
             IsRing = chkRing.Checked;
             DialogResult = DialogResult.OK;
             Close();
-        }
-
-        private static string GetSettingPath()
-        {
-            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SettingFileName);
-        }
-
-        private static bool ReadSetting()
-        {
-            try
-            {
-                string path = GetSettingPath();
-                if (File.Exists(path))
-                {
-                    string value = File.ReadAllText(path).Trim();
-                    if (value == "0")
-                    {
-                        return false;
-                    }
-                    if (value == "1")
-                    {
-                        return true;
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                LogUtil.BehaviorLog(string.Format("SettingRing read failed: {0}", ex.Message));
-            }
-            return true;
         }
     }
 }
