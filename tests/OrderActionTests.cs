@@ -151,14 +151,14 @@ namespace CashPlugIn.Tests
             {
                 Ui.Order("BEST", "翼支付", 4);
                 ShowWaterList(form, 1);
-                Ui.Answer<RefundFrm>(dialog => Assert.True(false, "no refund dialog for BestPay"));
+                Ui.Answer<RefundFrm>(dialog => Assert.Fail("no refund dialog for BestPay"));
                 Act(form, "lvWaterList", "tsmiRefund");
                 Assert.Equal("暂时不支持翼支付退款。", Ui.Messages.Single());
             });
             Ui.Run(form =>
             {
                 Ui.Pay(form, "3", 4);
-                Ui.Answer<CancelFrm>(dialog => Assert.True(false, "no cancel dialog without the right"));
+                Ui.Answer<CancelFrm>(dialog => Assert.Fail("no cancel dialog without the right"));
                 Act(form, "lvWaterPreview", "tsmiCancel");
                 Assert.Equal("提示：您还未拥有该权限功能，请联系客服！", Ui.Messages.Single());
             }, 1, Ui.Rule(1, 1), Ui.Rule(4, 0));

@@ -11,7 +11,7 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
     /// <summary>
     /// 结算
     /// </summary>
-    public class AccountFrm : Form
+    public class AccountFrm : DialogForm
     {
         private static readonly string[] ChannelNames = { "支付宝", "微信", "百度钱包", "翼支付", "现金" };
         private static readonly string[] ChannelPayments = { "支付宝", "微信", "百度钱包", "翼支付", "cash" };
@@ -24,7 +24,7 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
         private readonly int[] _paidNums = new int[5];
         private readonly decimal[] _amounts = new decimal[5];
 
-        public AccountFrm(string date, ICashWaterService cashWaterService, ICashService cashService)
+        public AccountFrm(string date, ICashWaterService cashWaterService, ICashService cashService) : base("结算")
         {
             _cashWaterService = cashWaterService;
             _cashService = cashService;
@@ -47,53 +47,26 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
 
         private void InitControls(string startText, string endText)
         {
-            Text = "结算";
-            Font = new Font("Microsoft YaHei", 9F);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ShowInTaskbar = false;
             ClientSize = new Size(320, 290);
 
             int top = 20;
-            AddLabel("lblStartTime", "开始时间：" + startText, top);
+            AddLabel("lblStartTime", "开始时间：" + startText, new Point(30, top));
             top += 28;
-            AddLabel("lblEndTime", "结束时间：" + endText, top);
+            AddLabel("lblEndTime", "结束时间：" + endText, new Point(30, top));
             top += 38;
             for (int i = 0; i < ChannelNames.Length; i++)
             {
-                AddLabel(ChannelLabelNames[i], string.Format("{0}：{1}元 / {2}笔", ChannelNames[i], _amounts[i].ToString("F2"), _paidNums[i]), top);
+                AddLabel(ChannelLabelNames[i], string.Format("{0}：{1}元 / {2}笔", ChannelNames[i], _amounts[i].ToString("F2"), _paidNums[i]), new Point(30, top));
                 top += 28;
             }
 
-            Button btnOk = new Button();
-            btnOk.Name = "btnOk";
-            btnOk.Text = "确认结算";
+            Button btnOk = AddButton("btnOk", "确认结算", new Point(110, top + 12), DialogResult.None);
             btnOk.Size = new Size(90, 30);
-            btnOk.Location = new Point(110, top + 12);
             btnOk.Click += btnOk_Click;
-            Controls.Add(btnOk);
-
-            Button btnCancel = new Button();
-            btnCancel.Name = "btnCancel";
-            btnCancel.Text = "取消";
+            Button btnCancel = AddButton("btnCancel", "取消", new Point(210, top + 12), DialogResult.Cancel);
             btnCancel.Size = new Size(90, 30);
-            btnCancel.Location = new Point(210, top + 12);
-            btnCancel.DialogResult = DialogResult.Cancel;
-            Controls.Add(btnCancel);
 
             CancelButton = btnCancel;
-        }
-
-        private void AddLabel(string name, string text, int top)
-        {
-            Label label = new Label();
-            label.Name = name;
-            label.Text = text;
-            label.AutoSize = true;
-            label.Location = new Point(30, top);
-            Controls.Add(label);
         }
 
         private void btnOk_Click(object sender, EventArgs e)

@@ -7,22 +7,15 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
     /// <summary>
     /// 插件消息框
     /// </summary>
-    public class LFMessageBox : Form
+    public class LFMessageBox : DialogForm
     {
         private readonly Label lblMessage;
         private readonly Button btnOk;
         private readonly Button btnCancel;
 
-        private LFMessageBox(string text, string caption, MessageBoxButtons buttons)
+        private LFMessageBox(string text, string caption, MessageBoxButtons buttons) : base(caption ?? string.Empty)
         {
             Message = text ?? string.Empty;
-            Text = caption ?? string.Empty;
-            Font = new Font("Microsoft YaHei", 9F);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ShowInTaskbar = false;
             TopMost = true;
 
             lblMessage = new Label();
@@ -37,30 +30,14 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
             int width = Math.Max(280, Math.Min(400, textSize.Width + 40));
             int buttonTop = 20 + Math.Max(20, textSize.Height) + 20;
 
-            btnOk = new Button();
-            btnOk.Name = "btnOk";
-            btnOk.Text = "确定";
-            btnOk.Size = new Size(80, 28);
-            btnOk.DialogResult = DialogResult.OK;
-            Controls.Add(btnOk);
+            bool withCancel = buttons == MessageBoxButtons.OKCancel;
+            btnOk = AddButton("btnOk", "确定", new Point(width - (withCancel ? 190 : 100), buttonTop), DialogResult.OK);
             AcceptButton = btnOk;
             CancelButton = btnOk;
-
-            if (buttons == MessageBoxButtons.OKCancel)
+            if (withCancel)
             {
-                btnCancel = new Button();
-                btnCancel.Name = "btnCancel";
-                btnCancel.Text = "取消";
-                btnCancel.Size = new Size(80, 28);
-                btnCancel.DialogResult = DialogResult.Cancel;
-                btnCancel.Location = new Point(width - 20 - btnCancel.Width, buttonTop);
-                btnOk.Location = new Point(btnCancel.Left - 10 - btnOk.Width, buttonTop);
-                Controls.Add(btnCancel);
+                btnCancel = AddButton("btnCancel", "取消", new Point(width - 100, buttonTop), DialogResult.Cancel);
                 CancelButton = btnCancel;
-            }
-            else
-            {
-                btnOk.Location = new Point(width - 20 - btnOk.Width, buttonTop);
             }
 
             ClientSize = new Size(width, buttonTop + btnOk.Height + 15);

@@ -87,15 +87,15 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
 
         public void Up()
         {
-            Move(-1);
+            MoveChoice(-1);
         }
 
         public void Down()
         {
-            Move(1);
+            MoveChoice(1);
         }
 
-        private void Move(int by)
+        private void MoveChoice(int by)
         {
             if (_step != 1) return;
             _selected = (_selected + by + _channels.Count) % _channels.Count;
@@ -114,7 +114,7 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
         }
 
         /// <summary>Pays through the chosen channel; returns 1 when the payment was started, else 0.</summary>
-        public int Enter()
+        public new int Enter()
         {
             decimal amount;
             if (_step != 1 || !decimal.TryParse(_amount, NumberStyles.Number, CultureInfo.InvariantCulture, out amount) || amount <= 0)

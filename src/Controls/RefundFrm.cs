@@ -10,7 +10,7 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
     /// <summary>
     /// 退款
     /// </summary>
-    public class RefundFrm : Form
+    public class RefundFrm : DialogForm
     {
         private readonly string _priPaymoney;
         private readonly TextBox txtRefundMoney;
@@ -19,23 +19,16 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
         private readonly TextBox txtShopPassword;
         private int _top = 20;
 
-        public RefundFrm(ListViewItem item, int orderStatusIndex, PayTypeEnum payType)
+        public RefundFrm(ListViewItem item, int orderStatusIndex, PayTypeEnum payType) : base("退款")
         {
-            _priPaymoney = GetSubText(item, 3).Trim();
+            _priPaymoney = SubText(item, 3).Trim();
 
-            Text = "退款";
-            Font = new Font("Microsoft YaHei", 9F);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ShowInTaskbar = false;
 
-            AddInfo("lblOrderId", "订单号：", GetSubText(item, 1));
-            AddInfo("lblMoney", "金额：", GetSubText(item, 2));
+            AddInfo("lblOrderId", "订单号：", SubText(item, 1));
+            AddInfo("lblMoney", "金额：", SubText(item, 2));
             AddInfo("lblPriPaymoney", "实收金额：", _priPaymoney);
             AddInfo("lblPayType", "支付方式：", GetPayTypeName(payType));
-            AddInfo("lblPayTime", "支付时间：", GetPayTime(GetSubText(item, orderStatusIndex)));
+            AddInfo("lblPayTime", "支付时间：", GetPayTime(SubText(item, orderStatusIndex)));
             _top += 8;
             txtRefundMoney = AddInput("txtRefundMoney", "退款金额：", _priPaymoney);
             txtReason = AddInput("txtReason", "退款原因：", string.Empty);
@@ -43,21 +36,9 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
             txtShopPassword = AddInput("txtShopPassword", "商户密码：", string.Empty);
             txtShopPassword.PasswordChar = '*';
 
-            Button btnOk = new Button();
-            btnOk.Name = "btnOk";
-            btnOk.Text = "确定";
-            btnOk.Size = new Size(80, 28);
-            btnOk.Location = new Point(150, _top + 10);
+            Button btnOk = AddButton("btnOk", "确定", new Point(150, _top + 10), DialogResult.None);
             btnOk.Click += btnOk_Click;
-            Controls.Add(btnOk);
-
-            Button btnCancel = new Button();
-            btnCancel.Name = "btnCancel";
-            btnCancel.Text = "取消";
-            btnCancel.Size = new Size(80, 28);
-            btnCancel.Location = new Point(240, _top + 10);
-            btnCancel.DialogResult = DialogResult.Cancel;
-            Controls.Add(btnCancel);
+            Button btnCancel = AddButton("btnCancel", "取消", new Point(240, _top + 10), DialogResult.Cancel);
 
             AcceptButton = btnOk;
             CancelButton = btnCancel;
@@ -74,22 +55,13 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
 
         private void AddInfo(string name, string caption, string value)
         {
-            Label label = new Label();
-            label.Name = name;
-            label.Text = caption + value;
-            label.AutoSize = true;
-            label.Location = new Point(30, _top);
-            Controls.Add(label);
+            AddLabel(name, caption + value, new Point(30, _top));
             _top += 26;
         }
 
         private TextBox AddInput(string name, string caption, string value)
         {
-            Label label = new Label();
-            label.Text = caption;
-            label.AutoSize = true;
-            label.Location = new Point(30, _top + 4);
-            Controls.Add(label);
+            AddLabel(string.Empty, caption, new Point(30, _top + 4));
 
             TextBox textBox = new TextBox();
             textBox.Name = name;
@@ -164,15 +136,6 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
                 default:
                     return payType.ToString();
             }
-        }
-
-        private static string GetSubText(ListViewItem item, int index)
-        {
-            if (item == null || index < 0 || index >= item.SubItems.Count)
-            {
-                return string.Empty;
-            }
-            return item.SubItems[index].Text ?? string.Empty;
         }
     }
 }

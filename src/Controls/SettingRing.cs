@@ -8,7 +8,7 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
     /// <summary>
     /// 提示音设置
     /// </summary>
-    public class SettingRing : Form
+    public class SettingRing : DialogForm
     {
         private static readonly string SettingPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ring.setting");
         private static bool? _isRing;
@@ -37,15 +37,8 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
             }
         }
 
-        public SettingRing()
+        public SettingRing() : base("提示音设置")
         {
-            Text = "提示音设置";
-            Font = new Font("Microsoft YaHei", 9F);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ShowInTaskbar = false;
             ClientSize = new Size(300, 120);
 
             chkRing = new CheckBox();
@@ -56,21 +49,9 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
             chkRing.Checked = IsRing;
             Controls.Add(chkRing);
 
-            btnOk = new Button();
-            btnOk.Name = "btnOk";
-            btnOk.Text = "确定";
-            btnOk.Size = new Size(80, 28);
-            btnOk.Location = new Point(110, 75);
+            btnOk = AddButton("btnOk", "确定", new Point(110, 75), DialogResult.None);
             btnOk.Click += btnOk_Click;
-            Controls.Add(btnOk);
-
-            btnCancel = new Button();
-            btnCancel.Name = "btnCancel";
-            btnCancel.Text = "取消";
-            btnCancel.Size = new Size(80, 28);
-            btnCancel.Location = new Point(200, 75);
-            btnCancel.DialogResult = DialogResult.Cancel;
-            Controls.Add(btnCancel);
+            btnCancel = AddButton("btnCancel", "取消", new Point(200, 75), DialogResult.Cancel);
 
             AcceptButton = btnOk;
             CancelButton = btnCancel;

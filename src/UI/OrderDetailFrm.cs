@@ -6,31 +6,25 @@ using System.Windows.Forms;
 using MelreRo.FenneVex.Application;
 using MelreRo.FenneVex.Common;
 using MelreRo.FenneVex.Domain.Model;
+using MelreRo.FenneVex.Plugin.Cash.Controls;
 
 namespace MelreRo.FenneVex.Plugin.Cash.UI
 {
     /// <summary>
     /// 订单详情
     /// </summary>
-    public class OrderDetailFrm : Form
+    public class OrderDetailFrm : DialogForm
     {
         private readonly ICashService _cashService;
         private readonly IntPtr _mainHandle;
         private readonly OrderItem _order;
 
-        public OrderDetailFrm(ICashService cashService, IntPtr mainHandle, OrderItem order)
+        public OrderDetailFrm(ICashService cashService, IntPtr mainHandle, OrderItem order) : base("订单详情")
         {
             _cashService = cashService;
             _mainHandle = mainHandle;
             _order = order ?? new OrderItem();
 
-            Text = "订单详情";
-            Font = new Font("Microsoft YaHei", 9F);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ShowInTaskbar = false;
             ClientSize = new Size(420, 470);
 
             List<KeyValuePair<string, string>> rows = GetRows(_order);
@@ -59,13 +53,8 @@ namespace MelreRo.FenneVex.Plugin.Cash.UI
             DetailText = detail.ToString();
             Controls.Add(table);
 
-            Button btnClose = new Button();
-            btnClose.Name = "btnClose";
-            btnClose.Text = "关闭";
-            btnClose.Size = new Size(80, 28);
-            btnClose.Location = new Point(ClientSize.Width - 95, ClientSize.Height - 40);
+            Button btnClose = AddButton("btnClose", "关闭", new Point(ClientSize.Width - 95, ClientSize.Height - 40), DialogResult.None);
             btnClose.Click += (sender, e) => Close();
-            Controls.Add(btnClose);
             CancelButton = btnClose;
         }
 
