@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using MelreRo.FenneVex.Application;
 using MelreRo.FenneVex.Common;
 using MelreRo.FenneVex.Domain.Model;
+using MelreRo.FenneVex.Module.MobilePay;
 using MelreRo.FenneVex.Plugin.Cash;
 using MelreRo.FenneVex.PluginApi;
 
@@ -29,6 +30,8 @@ namespace MelreRo.FenneVex.Host
                 Best_C = 1,
                 AliCoupons = new List<AliCouponInfo> { new AliCouponInfo { Name = "满50减5", MinConsume = 50, Amount = 5 } }
             };
+            // The buyer takes 20 s to confirm a mobile payment, time enough to cancel it.
+            PayManager.Instance.CurrentMobilePay.ConfirmDelay = 20000;
             System.Windows.Forms.Application.EnableVisualStyles();
             var form = new CashPlugInFrm(new HostAppContext(), new CashService(), new CashWaterService());
             System.Windows.Forms.Application.Run(form);

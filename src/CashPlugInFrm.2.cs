@@ -83,9 +83,9 @@ namespace MelreRo.FenneVex.Plugin.Cash
         private void lblNumClick(object sender, EventArgs e)
         {
             var lablePage = sender as Label;
-            // The "..." placeholder and the page already shown are ignored, so int.Parse below
-            // only ever sees a numeric label text.
-            if (lablePage == null || lablePage.Text == "..."||page.CurrentPage.ToString() == lablePage.Text)
+            // The "..." placeholder, the blank boxes and the page already shown are ignored, so
+            // int.Parse below only ever sees a numeric label text.
+            if (lablePage == null || lablePage.Text == "..."||string.IsNullOrWhiteSpace(lablePage.Text)||page.CurrentPage.ToString() == lablePage.Text)
             {
                 return;
             }

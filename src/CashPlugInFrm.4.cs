@@ -242,7 +242,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
             lvWaterList.Items.Clear();
             lvAccountList.Items.Clear();
 
-            payChannelControl.Esc();
+            _payProcessActionDic["CancelPay"]();
             payChannelControl.UnActive();
         }
 
@@ -259,6 +259,8 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 {
                     //取得当前订单列表 预览以列表为主
                     ListView lvControl = plWaterContentContainer.Visible ? lvWaterList : lvWaterPreview;
+                    //支付方式索引
+                    int payTypeIndex = plWaterContentContainer.Visible ? 4 : 10;
                     StartRightKeyStatus(lvControl);
                     Task.Factory.StartNew(() =>
                     {
@@ -279,7 +281,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                                         {
                                             OrderId = item.SubItems[1].Text,
                                             Is_Cancel = (int)OrderStatusTypeEnum.Cancel,
-                                            Payment = GetPayTypeValue(item.SubItems[4].Text),
+                                            Payment = GetPayTypeValue(item.SubItems[payTypeIndex].Text),
                                             Cid = GetCancelNewType(item.SubItems[10].Text, item.SubItems[4].Text),
                                             ReqParam = item.SubItems[11].Text,
                                             RspParam = item.SubItems[15].Text,
@@ -948,6 +950,10 @@ namespace MelreRo.FenneVex.Plugin.Cash
                     }
                 }
             }
+            // A new search starts on page 1 and keeps the channel picked.
+            string payMent = _payMent;
+            SetCtrReSetText();
+            _payMent = payMent;
             SearchWaterList();
         }
 

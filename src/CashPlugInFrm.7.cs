@@ -20,6 +20,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
 {
     public partial class CashPlugInFrm : BaseForm
     {
+        #region 字段
         private System.Windows.Forms.Timer timer;
         private volatile bool isRefunding;
         private bool _isFirst;
@@ -27,10 +28,12 @@ namespace MelreRo.FenneVex.Plugin.Cash
         private SummaryModel summarymodel;
         private string summarytime_s;
         private string summarytime_e;
+        #endregion
 
+        #region 颜色设置
         /// <summary>
-        /// 颜色设置：the host's colour on the open view's menu label, the amount and the action
-        /// labels.
+        /// 颜色设置：the host's colour on the open view's menu label, the amount and the summary's
+        /// action labels.
         /// </summary>
         private void InitControlColor()
         {
@@ -43,7 +46,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 }
             }
             lblMoney.ForeColor = normal;
-            lblSignOut.ForeColor = lblSearch.ForeColor = lblSummarySearch.ForeColor = lblSummaryPrint.ForeColor = normal;
+            lblSummarySearch.ForeColor = lblSummaryPrint.ForeColor = normal;
         }
 
         private void Instance_OnAppColorChanged(object sender, EventArgs e)
@@ -57,7 +60,9 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 InitControlColor();
             }
         }
+        #endregion
 
+        #region 订单同步
         /// <summary>
         /// 同步订单：brings the day's stored orders up to date from the server, then reloads the
         /// list when an order changed or a reload was asked for.
@@ -128,7 +133,9 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 SearchWaterList();
             }
         }
+        #endregion
 
+        #region 服务器请求
         /// <summary>
         /// 网络检测：whether the server answers.
         /// </summary>
@@ -185,7 +192,9 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(plain))).Replace("-", string.Empty);
             }
         }
+        #endregion
 
+        #region 右键菜单
         /// <summary>
         /// 打印：the merchant slip (商户联, 退款联 or 撤销联) or the customer slip (顾客联) of the
         /// selected order; the order is then marked printed.
@@ -239,7 +248,9 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 }));
             });
         }
+        #endregion
 
+        #region 打印
         /// <summary>
         /// 打印小票：the customer slip that the function returns.
         /// </summary>
@@ -261,14 +272,11 @@ namespace MelreRo.FenneVex.Plugin.Cash
         /// </summary>
         private void SummaryPrint()
         {
-            if (string.IsNullOrWhiteSpace(lblSummaryBody.Text))
-            {
-                LFMessageBox.Show("请先查询汇总！", "提示");
-                return;
-            }
             printService.Print(lblSummaryBody.Text, null, "summary");
         }
+        #endregion
 
+        #region 退款
         /// <summary>
         /// 银行类型名称：a numeric bank type is the code of a pay type; other names stay.
         /// </summary>
@@ -310,5 +318,6 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 StopRightKeyStatus(lvControl);
             }
         }
+        #endregion
     }
 }

@@ -120,6 +120,18 @@ namespace MelreRo.FenneVex.Application
         readonly List<OrderItem> _orders = new List<OrderItem>();
         readonly List<SettlementItem> _settlements = new List<SettlementItem>();
 
+        /// <summary>A channel is kept under its display name and cash as "cash", whichever form it is handed in.</summary>
+        static readonly Dictionary<string, string> PaymentNames = new Dictionary<string, string>
+        {
+            { "alipay", "支付宝" }, { "wxpay", "微信" }, { "bdpay", "百度钱包" }, { "best", "翼支付" }, { "现金", "cash" }
+        };
+
+        static string PaymentName(string payment)
+        {
+            string name;
+            return payment != null && PaymentNames.TryGetValue(payment, out name) ? name : payment;
+        }
+
         static T Copy<T>(T value)
         {
             return value == null ? value : JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(value));
@@ -137,7 +149,9 @@ namespace MelreRo.FenneVex.Application
         {
             lock (_orders)
             {
-                _orders.Add(Copy(orderItem));
+                var order = Copy(orderItem);
+                order.Payment = PaymentName(order.Payment);
+                _orders.Add(order);
             }
         }
 
@@ -160,6 +174,7 @@ namespace MelreRo.FenneVex.Application
                         property.SetValue(stored, value);
                     }
                 }
+                stored.Payment = PaymentName(stored.Payment);
                 if (orderItem.Is_Cancel == (int)OrderStatusTypeEnum.Cancel)
                 {
                     stored.Is_Refund = (int)OrderStatusTypeEnum.Cancel;
@@ -197,7 +212,7 @@ namespace MelreRo.FenneVex.Application
             {
                 var matched = _orders.Where(o => o.AddTime >= startTime && o.AddTime <= endTime
                         && (string.IsNullOrEmpty(orderId) || o.OrderId == orderId)
-                        && (string.IsNullOrEmpty(payMent) || o.Payment == payMent)
+                        && (string.IsNullOrEmpty(payMent) || o.Payment == PaymentName(payMent))
                         && MatchesStatus(o, payStatus))
                     .OrderByDescending(o => o.AddTime).ToList();
                 page.DataCount = matched.Count;

@@ -135,7 +135,6 @@ namespace MelreRo.FenneVex.Domain.Model
     public class ResultModel
     {
         public ResultCode Result { get; set; }
-        public string Message { get; set; }
     }
 }
 

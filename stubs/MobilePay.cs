@@ -2,9 +2,7 @@
 // payments it took and answers payments, cancellations and refunds from them.
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.Threading.Tasks;
 using MelreRo.FenneVex.Common;
 using MelreRo.FenneVex.Domain.Model;
@@ -79,11 +77,6 @@ namespace MelreRo.FenneVex.Module.MobilePay
         {
             GatewayOrder order;
             return orderId != null && _orders.TryGetValue(orderId, out order) ? order : null;
-        }
-
-        public IEnumerable<GatewayOrder> Orders
-        {
-            get { return _orders.Values.ToList(); }
         }
 
         /// <summary>Cash is taken at once; a mobile channel answers once the buyer has confirmed.</summary>

@@ -2,7 +2,6 @@
 // the payments that the payment module stand-in holds; it opens no connection.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading;
 using MelreRo.FenneVex.Common;
 using MelreRo.FenneVex.Module.MobilePay;
@@ -67,10 +66,6 @@ namespace MelreRo.FenneVex.Infrastructure.Repository
                         refundmoney = refund.RefundFee,
                         refundtime = order.RefundTime
                     });
-                case "summary.list":
-                    int from = UnixTimeUtil.GetUnixTime(DateTime.Parse(parameters["time_s"]).Date);
-                    int to = UnixTimeUtil.GetUnixTime(DateTime.Parse(parameters["time_e"]).Date.AddDays(1)) - 1;
-                    return JsonHelper.Serialize(new { status = "10000", count = gateway.Orders.Count(o => o.AddTime >= from && o.AddTime <= to) });
                 case "ping":
                     return JsonHelper.Serialize(new { status = "10000" });
                 default:

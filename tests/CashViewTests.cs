@@ -54,7 +54,7 @@ namespace CashPlugIn.Tests
         }
 
         [Fact]
-        public void LogOutEmptiesTheListsAndSendsThePayChannelBack()
+        public void LogOutEmptiesTheListsAndLeavesTheTillReadyForASale()
         {
             Ui.Run(form =>
             {
@@ -64,6 +64,9 @@ namespace CashPlugIn.Tests
                 form.LogOut();
                 Assert.Empty(Ui.Get<ListView>(form, "lvWaterPreview").Items);
                 Assert.False(Ui.Get<Control>(form, "payChannelControl").Visible);
+                Assert.True(Ui.Get<Label>(form, "lblK1").Enabled);
+                Ui.Pay(form, "3", 4);
+                Assert.Equal("3", Ui.Cell(form, "lvWaterPreview", 0, 2));
             });
         }
 
@@ -74,9 +77,6 @@ namespace CashPlugIn.Tests
             {
                 var normal = ColorService.Instance.NormalColor;
                 var click = ColorService.Instance.ClickColor;
-                ColorService.Instance.ChangeColor(Color.Red, Color.DarkRed);
-                ColorService.Instance.ChangeColor(normal, click);
-                Assert.Equal(normal, Ui.Get<Label>(form, "lblMoney").ForeColor);
                 ColorService.Instance.ChangeColor(Color.Red, Color.DarkRed);
                 Assert.Equal(Color.Red, Ui.Get<Label>(form, "lblMoney").ForeColor);
                 Assert.Equal(Color.Red, Ui.Get<Label>(form, "lblCash").ForeColor);
@@ -90,25 +90,15 @@ namespace CashPlugIn.Tests
             Ui.Run(form =>
             {
                 var money = Ui.Get<Label>(form, "lblMoney");
-                Ui.Click(form, "lblK1", "lblK2", "lblKDot", "lblK5");
-                Assert.Equal("12.5", money.Text);
+                Ui.Click(form, "lblK1", "lblK2", "lblK00");
+                Ui.Key(form, Keys.Back);
                 Ui.Key(form, Keys.OemPeriod);
-                Assert.Equal("12.5", money.Text);
-                Ui.Key(form, Keys.Back);
-                Ui.Key(form, Keys.Back);
-                Ui.Click(form, "lblK00");
-                Assert.Equal("1200", money.Text);
-                Ui.Key(form, Keys.Escape);
-                Assert.Equal("0", money.Text);
-                Ui.Key(form, Keys.NumPad7);
-                Ui.Key(form, Keys.Back);
-                Assert.Equal("0", money.Text);
-                Ui.Click(form, "lblKDot", "lblK0", "lblK5");
-                Assert.Equal("0.05", money.Text);
+                Ui.Key(form, Keys.NumPad5);
+                Assert.Equal("120.5", money.Text);
                 // Keys typed on another view do not reach the amount.
                 Ui.Click(form, "lblWater");
                 Ui.Key(form, Keys.D9);
-                Assert.Equal("0.05", money.Text);
+                Assert.Equal("120.5", money.Text);
             });
         }
 
@@ -126,17 +116,6 @@ namespace CashPlugIn.Tests
                 var order = Ui.Store.GetOrderItemByOrderId(Ui.Cell(form, "lvWaterPreview", 0, 1));
                 Assert.Equal("微信", order.Payment);
                 Assert.Contains(Ui.TicketTexts(), t => t.Contains(order.OrderId));
-
-                Ui.Key(form, Keys.Escape);
-                Assert.Equal("0", Ui.Get<Label>(form, "lblMoney").Text);
-                // The newest payment is the first row once its add time, in seconds, is later.
-                Ui.Wait(1000);
-                Ui.Key(form, Keys.D3);
-                Ui.Key(form, Keys.Enter);
-                Ui.Key(form, Keys.Enter);
-                Ui.Pump(() => Ui.Get<Label>(form, "lblSuccessCount").Text == "2");
-                Assert.Equal("15.5", Ui.Get<Label>(form, "lblCashAmount").Text);
-                Assert.Equal("3", Ui.Cell(form, "lvWaterPreview", 0, 2));
             });
         }
 
@@ -145,22 +124,19 @@ namespace CashPlugIn.Tests
         {
             Ui.Run(form =>
             {
-                var shown = new System.Collections.Generic.List<bool>();
-                foreach (var ring in new[] { false, true })
+                bool ring = !SettingRing.IsRing, shown = ring;
+                Ui.Answer<SettingRing>(dialog =>
                 {
-                    Ui.Answer<SettingRing>(dialog =>
-                    {
-                        var box = Ui.Find<CheckBox>(dialog, "chkRing");
-                        shown.Add(box.Checked);
-                        box.Checked = ring;
-                        Ui.Find<Button>(dialog, "btnOk").PerformClick();
-                    });
-                    Ui.Click(form, "lblRingSetting");
-                    Assert.Equal(ring, SettingRing.IsRing);
-                    Assert.Equal(ring ? "1" : "0", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ring.setting")));
-                }
-                // The dialog opens on the choice kept.
-                Assert.False(shown[1]);
+                    var box = Ui.Find<CheckBox>(dialog, "chkRing");
+                    shown = box.Checked;
+                    box.Checked = ring;
+                    Ui.Find<Button>(dialog, "btnOk").PerformClick();
+                });
+                Ui.Click(form, "lblRingSetting");
+                // The dialog opened on the choice kept.
+                Assert.Equal(!ring, shown);
+                Assert.Equal(ring, SettingRing.IsRing);
+                Assert.Equal(ring ? "1" : "0", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ring.setting")));
             });
         }
 

@@ -42,8 +42,8 @@ namespace CashPlugIn.Tests
                 Ui.Pay(form, "12.5", 4);
                 Act(form, "lvWaterPreview", "tsmiDetail");
                 var detail = System.Windows.Forms.Application.OpenForms.OfType<OrderDetailFrm>().Single();
-                Assert.Contains(Ui.Cell(form, "lvWaterPreview", 0, 1), detail.DetailText);
-                Assert.Contains("12.50", detail.DetailText);
+                Assert.Equal(Ui.Cell(form, "lvWaterPreview", 0, 1), Ui.Find<Label>(detail, "lblValue0").Text);
+                Assert.Equal("12.50", Ui.Find<Label>(detail, "lblValue2").Text);
                 detail.Close();
             });
         }
@@ -84,11 +84,16 @@ namespace CashPlugIn.Tests
         }
 
         [Fact]
-        public void CancelConfirmedMarksTheOrderCancelled()
+        public void CancelConfirmedMarksTheOrderCancelledUnderItsChannel()
         {
             Ui.Run(form =>
             {
-                Ui.Pay(form, "7", 4);
+                // A WeChat payment that the buyer has not confirmed yet.
+                PayManager.Instance.CurrentMobilePay.ConfirmDelay = 60000;
+                Ui.Click(form, "lblK8", "lblEnter");
+                Ui.Key(form, Keys.Down);
+                Ui.Click(form, "lblEnter");
+                Ui.Pump(() => Ui.Get<ListView>(form, "lvWaterPreview").Items.Count == 1);
                 string id = Ui.Cell(form, "lvWaterPreview", 0, 1);
                 Answer<CancelFrm>("btnOk");
                 Act(form, "lvWaterPreview", "tsmiCancel");
@@ -96,6 +101,11 @@ namespace CashPlugIn.Tests
                 var order = Ui.Store.GetOrderItemByOrderId(id);
                 Assert.Equal(1, order.Is_Refund);
                 Assert.False(string.IsNullOrEmpty(order.DeviceSeq));
+                ShowWaterList(form, 1);
+                Assert.Equal("微信", Ui.Cell(form, "lvWaterList", 0, 4));
+                Ui.Get<ToolStripMenuItem>(form, "toolStripMenuItemWXPay").PerformClick();
+                Ui.Pump(() => Ui.Get<Label>(form, "lblWaterListCount").Text == "1" && !Ui.Get<Label>(form, "lblWaterListLoading").Visible);
+                Assert.Equal(id, Ui.Cell(form, "lvWaterList", 0, 1));
             });
         }
 

@@ -37,12 +37,14 @@ namespace CashPlugIn.Tests
                 Ui.Store.UpdateOrderWaterItem(new OrderItem { OrderId = "C1", RefundMoney = 2 });
                 Ui.Click(form, "lblAccount");
                 Assert.Empty(Ui.Get<ListView>(form, "lvAccountList").Items);
+                // An order paid in the second the settlement ends belongs to the next one.
+                Ui.Pump(() => DateTime.Now.Millisecond < 500);
+                Ui.Order("A2", "支付宝", 4, ago: 0);
                 Settle(form, "btnOk", 1);
                 Assert.Equal(new[] { "10/1", "20/1", "0/0", "0/0", "3/1", "已打印" }, Row(form, 0));
                 Assert.Contains("结算单", Ui.TicketTexts().Single());
 
                 Ui.Wait(1100);
-                Ui.Order("A2", "支付宝", 4, ago: 0);
                 Settle(form, "btnOk", 2);
                 Assert.Equal(new[] { "4/1", "0/0", "0/0", "0/0", "0/0", "已打印" }, Row(form, 0));
                 Settle(form, "btnCancel", 2);

@@ -61,7 +61,7 @@ namespace CashPlugIn.Tests
                 Environment.SetEnvironmentVariable("CASH_TICKET_DIR", Tickets);
                 Messages.Clear();
                 Answers.Clear();
-                Answer<LFMessageBox>(box => { Messages.Add(box.Message); box.DialogResult = DialogResult.OK; });
+                Answer<LFMessageBox>(box => { Messages.Add(Find<Label>(box, "lblMessage").Text); box.DialogResult = DialogResult.OK; });
                 var timer = new System.Windows.Forms.Timer { Interval = 30 };
                 timer.Tick += (sender, e) => AnswerDialogs();
                 timer.Start();

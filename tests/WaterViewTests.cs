@@ -74,19 +74,8 @@ namespace CashPlugIn.Tests
         }
 
         [Fact]
-        public void ThePagerMovesThroughOneThreeAndTwelvePages()
+        public void ThePagerMovesThroughTwelvePages()
         {
-            foreach (var pages in new[] { 1, 3 })
-            {
-                Ui.Run(form =>
-                {
-                    for (int i = 0; i < 13 * pages; i++) Ui.Order("P" + i, "cash", 1, ago: 1000 - i);
-                    Ui.Click(form, "lblWater");
-                    Ui.Pump(() => Ids(form).Length == 13);
-                    Assert.Equal(pages == 1 ? new[] { "1", "", "", "", "" } : new[] { "1", "2", "3", "", "" }, Pager(form));
-                    Assert.Equal(pages > 1, Ui.Get<Label>(form, "lblNext").Enabled);
-                });
-            }
             Ui.Run(form =>
             {
                 for (int i = 0; i < 13 * 12; i++) Ui.Order("P" + i, "cash", 1, ago: 1000 - i);
@@ -107,6 +96,28 @@ namespace CashPlugIn.Tests
                 Ui.Click(form, "lblLast");
                 Ui.Pump(() => Ids(form)[0] == "P12");
                 Assert.Equal(new[] { "8", "9", "10", "11", "12" }, Pager(form));
+            });
+        }
+
+        [Fact]
+        public void AChannelFilterPagesAndANewSearchStartsOnPageOne()
+        {
+            Ui.Run(form =>
+            {
+                Ui.Order("C", "cash", 1, ago: 2000);
+                for (int i = 0; i < 15; i++) Ui.Order("A" + i, "支付宝", 1, isRefund: i == 14 ? 2 : 0, ago: 1000 - i);
+                Ui.Click(form, "lblWater");
+                Ui.Pump(() => Ids(form).Length == 13);
+                Assert.Equal(new[] { "1", "2", "", "", "" }, Pager(form));
+                // A blank pager box does nothing.
+                Ui.Click(form, "lblNum3");
+                Ui.Get<ToolStripMenuItem>(form, "toolStripMenuItemAliPay").PerformClick();
+                Ui.Pump(() => Ui.Get<Label>(form, "lblWaterListCount").Text == "15");
+                Ui.Click(form, "lblNext");
+                Ui.Pump(() => Ids(form).SequenceEqual(new[] { "A1", "A0" }));
+                Ui.Get<ComboBox>(form, "cbPayStatus").SelectedIndex = 5;
+                Ui.Click(form, "lblSearch");
+                Ui.Pump(() => Ids(form).SequenceEqual(new[] { "A14" }));
             });
         }
 

@@ -15,10 +15,8 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
     {
         private static readonly string[] ChannelNames = { "支付宝", "微信", "百度钱包", "翼支付", "现金" };
         private static readonly string[] ChannelPayments = { "支付宝", "微信", "百度钱包", "翼支付", "cash" };
-        private static readonly string[] ChannelLabelNames = { "lblAlipay", "lblWxpay", "lblBdpay", "lblBestpay", "lblCashpay" };
 
         private readonly ICashWaterService _cashWaterService;
-        private readonly ICashService _cashService;
         private readonly int _startTime;
         private readonly int _endTime;
         private readonly int[] _paidNums = new int[5];
@@ -27,17 +25,17 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
         public AccountFrm(string date, ICashWaterService cashWaterService, ICashService cashService) : base("结算")
         {
             _cashWaterService = cashWaterService;
-            _cashService = cashService;
 
             DateTime start = DateTime.Parse(date);
             DateTime end = DateTime.Now;
             _startTime = UnixTimeUtil.GetUnixTime(start);
             _endTime = UnixTimeUtil.GetUnixTime(end);
 
+            // A period runs up to the second before its end: the next one starts there.
             for (int i = 0; i < ChannelPayments.Length; i++)
             {
                 WaterOrderInfo info = new WaterOrderInfo();
-                _cashWaterService.GetOrderList(null, ChannelPayments[i], -1, _startTime, _endTime, info, new Page { CurrentPage = 1, PageSize = 1 });
+                _cashWaterService.GetOrderList(null, ChannelPayments[i], -1, _startTime, _endTime - 1, info, new Page { CurrentPage = 1, PageSize = 1 });
                 _paidNums[i] = info.OrderNum;
                 _amounts[i] = info.Amount;
             }
@@ -56,7 +54,7 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
             top += 38;
             for (int i = 0; i < ChannelNames.Length; i++)
             {
-                AddLabel(ChannelLabelNames[i], string.Format("{0}：{1}元 / {2}笔", ChannelNames[i], _amounts[i].ToString("F2"), _paidNums[i]), new Point(30, top));
+                AddLabel("lblChannel" + i, string.Format("{0}：{1}元 / {2}笔", ChannelNames[i], _amounts[i].ToString("F2"), _paidNums[i]), new Point(30, top));
                 top += 28;
             }
 

@@ -28,7 +28,6 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
             Size = new Size(600, 30);
 
             lblInfo = new Label();
-            lblInfo.Name = "lblInfo";
             lblInfo.AutoSize = false;
             lblInfo.TextAlign = ContentAlignment.MiddleLeft;
             lblInfo.Location = new Point(10, 0);

@@ -33,10 +33,10 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
             return label;
         }
 
-        /// <summary>The text of a row's cell; empty when the row has no such cell.</summary>
+        /// <summary>The text of a row's cell.</summary>
         protected static string SubText(ListViewItem item, int index)
         {
-            return item == null || index < 0 || index >= item.SubItems.Count ? string.Empty : item.SubItems[index].Text ?? string.Empty;
+            return item.SubItems[index].Text;
         }
     }
 }

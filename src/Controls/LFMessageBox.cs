@@ -9,21 +9,16 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
     /// </summary>
     public class LFMessageBox : DialogForm
     {
-        private readonly Label lblMessage;
-        private readonly Button btnOk;
-        private readonly Button btnCancel;
-
-        private LFMessageBox(string text, string caption, MessageBoxButtons buttons) : base(caption ?? string.Empty)
+        private LFMessageBox(string text, string caption, MessageBoxButtons buttons) : base(caption)
         {
-            Message = text ?? string.Empty;
             TopMost = true;
 
-            lblMessage = new Label();
+            Label lblMessage = new Label();
             lblMessage.Name = "lblMessage";
             lblMessage.AutoSize = true;
             lblMessage.MaximumSize = new Size(360, 0);
             lblMessage.Location = new Point(20, 20);
-            lblMessage.Text = Message;
+            lblMessage.Text = text;
             Controls.Add(lblMessage);
 
             Size textSize = lblMessage.GetPreferredSize(new Size(360, 0));
@@ -31,22 +26,17 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
             int buttonTop = 20 + Math.Max(20, textSize.Height) + 20;
 
             bool withCancel = buttons == MessageBoxButtons.OKCancel;
-            btnOk = AddButton("btnOk", "确定", new Point(width - (withCancel ? 190 : 100), buttonTop), DialogResult.OK);
+            Button btnOk = AddButton("btnOk", "确定", new Point(width - (withCancel ? 190 : 100), buttonTop), DialogResult.OK);
             AcceptButton = btnOk;
             CancelButton = btnOk;
             if (withCancel)
             {
-                btnCancel = AddButton("btnCancel", "取消", new Point(width - 100, buttonTop), DialogResult.Cancel);
+                Button btnCancel = AddButton("btnCancel", "取消", new Point(width - 100, buttonTop), DialogResult.Cancel);
                 CancelButton = btnCancel;
             }
 
             ClientSize = new Size(width, buttonTop + btnOk.Height + 15);
         }
-
-        /// <summary>
-        /// 显示的消息
-        /// </summary>
-        public string Message { get; private set; }
 
         public static DialogResult Show(string text)
         {

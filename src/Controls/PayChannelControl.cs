@@ -27,7 +27,7 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
         private const int WM_NEWORDER = 1126;
         private static int _orderCount;
 
-        private readonly Label lblAmount = new Label { Name = "lblAmount", Dock = DockStyle.Top, Height = 50, TextAlign = ContentAlignment.MiddleCenter, Font = new Font("Microsoft YaHei", 16F, FontStyle.Bold) };
+        private readonly Label lblAmount = new Label { Dock = DockStyle.Top, Height = 50, TextAlign = ContentAlignment.MiddleCenter, Font = new Font("Microsoft YaHei", 16F, FontStyle.Bold) };
         private readonly Label lblCoupon = new Label { Name = "lblCoupon", Dock = DockStyle.Bottom, Height = 36, TextAlign = ContentAlignment.MiddleCenter, Cursor = Cursors.Hand, Visible = false };
         private readonly FlowLayoutPanel plChannels = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, WrapContents = false };
         private readonly List<string> _channels = new List<string>();
@@ -240,7 +240,6 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
                 int index = i;
                 var label = new Label
                 {
-                    Name = "lblChannel" + i,
                     Text = _channels[i] == "cash" ? "现金" : _channels[i],
                     Size = new Size(Width - 20, 40),
                     TextAlign = ContentAlignment.MiddleCenter,

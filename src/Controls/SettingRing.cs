@@ -14,8 +14,6 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
         private static bool? _isRing;
 
         private readonly CheckBox chkRing;
-        private readonly Button btnOk;
-        private readonly Button btnCancel;
 
         /// <summary>
         /// 收款成功时是否播放提示音：kept in ring.setting beside the program, "1" or "0"; on by default.
@@ -49,9 +47,9 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
             chkRing.Checked = IsRing;
             Controls.Add(chkRing);
 
-            btnOk = AddButton("btnOk", "确定", new Point(110, 75), DialogResult.None);
+            Button btnOk = AddButton("btnOk", "确定", new Point(110, 75), DialogResult.None);
             btnOk.Click += btnOk_Click;
-            btnCancel = AddButton("btnCancel", "取消", new Point(200, 75), DialogResult.Cancel);
+            Button btnCancel = AddButton("btnCancel", "取消", new Point(200, 75), DialogResult.Cancel);
 
             AcceptButton = btnOk;
             CancelButton = btnCancel;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Text;
 using System.Windows.Forms;
 using MelreRo.FenneVex.Application;
 using MelreRo.FenneVex.Common;
@@ -15,22 +14,13 @@ namespace MelreRo.FenneVex.Plugin.Cash.UI
     /// </summary>
     public class OrderDetailFrm : DialogForm
     {
-        private readonly ICashService _cashService;
-        private readonly IntPtr _mainHandle;
-        private readonly OrderItem _order;
-
         public OrderDetailFrm(ICashService cashService, IntPtr mainHandle, OrderItem order) : base("订单详情")
         {
-            _cashService = cashService;
-            _mainHandle = mainHandle;
-            _order = order ?? new OrderItem();
-
             ClientSize = new Size(420, 470);
 
-            List<KeyValuePair<string, string>> rows = GetRows(_order);
+            List<KeyValuePair<string, string>> rows = GetRows(order);
 
             TableLayoutPanel table = new TableLayoutPanel();
-            table.Name = "tlpDetail";
             table.ColumnCount = 2;
             table.RowCount = rows.Count;
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 100F));
@@ -38,30 +28,18 @@ namespace MelreRo.FenneVex.Plugin.Cash.UI
             table.Location = new Point(15, 15);
             table.Size = new Size(390, rows.Count * 26);
 
-            StringBuilder detail = new StringBuilder();
             for (int i = 0; i < rows.Count; i++)
             {
                 table.RowStyles.Add(new RowStyle(SizeType.Absolute, 26F));
                 table.Controls.Add(CreateLabel("lblName" + i, rows[i].Key + "：", ContentAlignment.MiddleRight), 0, i);
                 table.Controls.Add(CreateLabel("lblValue" + i, rows[i].Value, ContentAlignment.MiddleLeft), 1, i);
-                if (i > 0)
-                {
-                    detail.Append(Environment.NewLine);
-                }
-                detail.Append(rows[i].Key).Append("：").Append(rows[i].Value);
             }
-            DetailText = detail.ToString();
             Controls.Add(table);
 
             Button btnClose = AddButton("btnClose", "关闭", new Point(ClientSize.Width - 95, ClientSize.Height - 40), DialogResult.None);
             btnClose.Click += (sender, e) => Close();
             CancelButton = btnClose;
         }
-
-        /// <summary>
-        /// 全部详情，每行“名称：值”
-        /// </summary>
-        public string DetailText { get; private set; }
 
         private static Label CreateLabel(string name, string text, ContentAlignment align)
         {
