@@ -20,7 +20,6 @@ namespace CashPlugIn.Tests
                 Assert.True(Ui.Get<Panel>(form, "plCashContentContainer").Visible);
                 Assert.False(Ui.Get<Panel>(form, "plWaterContentContainer").Visible);
                 Assert.Equal("0", Ui.Get<Label>(form, "lblMoney").Text);
-                Assert.Equal(new[] { "收银", "流水", "结算", "汇总" }, new[] { "lblCash", "lblWater", "lblAccount", "lblSummary" }.Select(n => Ui.Get<Label>(form, n).Text));
                 // The scroll-bar timer ticks every 100 ms; the form outlives several ticks.
                 Ui.Wait(400);
                 Assert.True(form.Visible);

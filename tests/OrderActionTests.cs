@@ -88,7 +88,6 @@ namespace CashPlugIn.Tests
         {
             Ui.Run(form =>
             {
-                // A WeChat payment that the buyer has not confirmed yet.
                 PayManager.Instance.CurrentMobilePay.ConfirmDelay = 60000;
                 Ui.Click(form, "lblK8", "lblEnter");
                 Ui.Key(form, Keys.Down);

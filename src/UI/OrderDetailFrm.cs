@@ -47,7 +47,6 @@ namespace MelreRo.FenneVex.Plugin.Cash.UI
             label.Name = name;
             label.Text = text;
             label.AutoSize = false;
-            label.AutoEllipsis = true;
             label.Dock = DockStyle.Fill;
             label.TextAlign = align;
             return label;
