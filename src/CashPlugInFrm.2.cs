@@ -414,9 +414,9 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 lblNum3.Text = !string.IsNullOrWhiteSpace(lblNum3.Text.Trim()) ? (curTotal + 2).ToString() : string.Empty;
                 lblNum4.Text = !string.IsNullOrWhiteSpace(lblNum4.Text.Trim()) ? (curTotal + 3).ToString() : string.Empty;
                 lblNum5.Text = !string.IsNullOrWhiteSpace(lblNum5.Text.Trim()) ? (curTotal + 4).ToString() : string.Empty;
-                // The highlight is placed here only when the new first label is one past
-                // CurrentPage. Otherwise the styling set by DrawControl remains.
-                if ((curTotal + 1) == int.Parse(lblNum1.Text))
+                // The highlight is placed here only when the new first label shows CurrentPage.
+                // Otherwise the styling set by DrawControl remains.
+                if (curTotal == int.Parse(lblNum1.Text))
                 {
                     lblNum1.BackColor = ColorService.Instance.NormalColor;
                     lblNum1.ForeColor = SystemColors.Control;

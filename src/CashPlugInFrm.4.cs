@@ -167,6 +167,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 case "现金支付":
                     return PayTypeEnum.Cash;
                 case "翼支付":
+                case "best":
                     return PayTypeEnum.BestPay;
                 // Any name not listed falls back to AliPay, so unknown or empty pay types are
                 // treated as Alipay.
@@ -267,9 +268,8 @@ namespace MelreRo.FenneVex.Plugin.Cash
                         if(CanChange())
                         {
                             bool isCancelStatus = false;
-                            // This runs on the UI thread through BeginInvoke. Any exception from
-                            // the local update is swallowed, so a failed database write is not
-                            // reported here.
+                            // This runs on the UI thread through BeginInvoke. A failed local update
+                            // is reported.
                             Action<CancelFrm.DeviceInfoRsp> action = deviceInfo =>
                             {
                                 try
@@ -291,7 +291,10 @@ namespace MelreRo.FenneVex.Plugin.Cash
                                         });
                                     }
                                 }
-                                catch { }
+                                catch (Exception ex)
+                                {
+                                    LFMessageBox.Show(string.Format("撤销成功，本地记录更新失败：{0}", ex.Message), "提示");
+                                }
                             };
                             // The first callback handles a device reply. On a non-success code it
                             // shows the message and returns, leaving isCancelStatus false. On
@@ -332,7 +335,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
         void timer_Tick(object sender, EventArgs e)
         {
             // The timer is stopped before anything else, so each refund gets at most one timeout
-            // tick. A new Timer is created for every refund, and an older one is not stopped here.
+            // tick. A new refund disposes of the older timer before it creates its own.
             timer.Stop();
             //正在退款，还没返回结果
             if (isRefunding)
@@ -383,6 +386,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                     {
                         StartRightKeyStatus(lvControl);
                         //定时器
+                        timer?.Dispose();
                         timer = new Timer();
                         // The timer fires once after 30 seconds and then stops itself in
                         // timer_Tick. It only clears the busy state of the list; it does not
@@ -418,7 +422,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                                     isRefunding = false;
                                     if (!this.IsDisposed)
                                     {
-                                        if (refundResponse.Result.Status == RefundStatus.SUCCESS)
+                                        if (!refundResponse.IsFaulted && refundResponse.Result.Status == RefundStatus.SUCCESS)
                                         {
                                             LFMessageBox.Show("退款成功。", "提示");
                                             //更新本地数据状态
@@ -456,7 +460,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                                         else
                                         {
                                             //退款失败
-                                            LFMessageBox.Show(string.Format("退款失败。失败原因：{0}", refundResponse.Result.Message), "提示");
+                                            LFMessageBox.Show(string.Format("退款失败。失败原因：{0}", refundResponse.IsFaulted ? refundResponse.Exception.GetBaseException().Message : refundResponse.Result.Message), "提示");
                                         }
 
                                         //取得当前订单列表 预览以列表为主
@@ -466,7 +470,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                                             StopRightKeyStatus(lvControl2);
                                         }));
                                     }
-                                },TaskContinuationOptions.OnlyOnRanToCompletion);
+                                });
                             }
                             else
                             {
@@ -844,8 +848,8 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 {
                     // Every channel is deserialized whether its display is enabled or not, because
                     // all five are added into the totals. A channel left null or holding a
-                    // non-numeric string makes the parse calls throw. That fault is swallowed by
-                    // the continuation, and the label then keeps its old text.
+                    // non-numeric string makes the parse calls throw. The continuation then shows
+                    // that fault, and the label keeps its old text.
                     var amodel = JsonHelper.Deserialize<SummaryItem>(summarymodel.alipay);
                     var wmodel = JsonHelper.Deserialize<SummaryItem>(summarymodel.wxpay);
                     var bmodel = JsonHelper.Deserialize<SummaryItem>(summarymodel.bdpay);
@@ -918,7 +922,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
 
             }).ContinueWith((t) =>
             {
-                var err = t.Exception;
+                LFMessageBox.Show(string.Format("汇总查询失败：{0}", t.Exception.GetBaseException().Message), "提示");
             }, TaskContinuationOptions.OnlyOnFaulted);	
         }
 

@@ -128,6 +128,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                                     orderItem.Company = firstOrder.company.ToString();
                                     orderItem.NickName = firstOrder.nickname.ToString();
                                     orderItem.StoreDiscount = float.Parse(firstOrder.storediscount.ToString());
+                                    orderItem.Pri_Paymoney = orderItem.PayMoney - (orderItem.CouponDiscount ?? 0) - orderItem.StoreDiscount;
                                     orderItem.TotalMoney = float.Parse(firstOrder.paymoney.ToString());
                                 }
                             }
