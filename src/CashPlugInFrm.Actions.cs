@@ -37,7 +37,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
         /// 更新本地数据库数据状态
         /// </summary>
         /// <returns></returns>
-        bool UpdateLocalDBDataInfo2(OrderItem orderItem = null)
+        bool TryUpdateLocalDBDataInfo(OrderItem orderItem = null)
         {
             bool result = true;
             //更新本地数据库状态
@@ -54,8 +54,8 @@ namespace MelreRo.FenneVex.Plugin.Cash
         /// 设置预览订单信息
         /// </summary>
         /// <param name="orderItem"></param>
-        /// <param name="isAddaterPreview"></param>
-        void SetWaterPreviewDataInfo(OrderItem orderItem = null,bool isAddaterPreview = false)
+        /// <param name="isAddWaterPreview"></param>
+        void SetWaterPreviewDataInfo(OrderItem orderItem = null,bool isAddWaterPreview = false)
         {
             ListView.ListViewItemCollection items = lvWaterPreview.Items;
             bool result = false;
@@ -73,7 +73,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                     item.SubItems[8].Text = orderItem.NickName ?? string.Empty;
                     // The paid amount stays blank for an order that is neither refunded nor paid
                     // (both 0), and also when either value is null.
-                    item.SubItems[3].Text = (orderItem.Is_Refund == 0 && orderItem.PayStatus == 0) ? "" : ((orderItem.Pri_Paymoney != null && orderItem.PayStatus != null) ? orderItem.Pri_Paymoney.ToString() : "");
+                    item.SubItems[3].Text = (orderItem.Is_Refund == (int)RefundStatusTypeEnum.NoRefund && orderItem.PayStatus == (int)PayStatusTypeEnum.Pending) ? "" : ((orderItem.Pri_Paymoney != null && orderItem.PayStatus != null) ? orderItem.Pri_Paymoney.ToString() : "");
                     item.SubItems[4].Text = orderItem.Buyer_Account ?? string.Empty;
                     // Substring(5) removes the first five characters of the time text, for example
                     // "2018-" from a "yyyy-..." string. An empty result shows "0" instead.
@@ -90,15 +90,15 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 }
             }
             // A row already shown for this order means it is only refreshed. The order is added to
-            // the store and to the payment records only when no row matched and isAddaterPreview
+            // the store and to the payment records only when no row matched and isAddWaterPreview
             // is set.
             if (result)
                 return;
 
-            if (isAddaterPreview)
+            if (isAddWaterPreview)
             {
                 // If orderItem is null, no row can match, so a null order reaches these calls
-                // whenever isAddaterPreview is true.
+                // whenever isAddWaterPreview is true.
                 _cashWaterService.AddOrderWaterItem(orderItem);
                 AddPayRecord(orderItem);
             }
@@ -230,8 +230,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
         /// <returns></returns>
         string GetCancelNewType(string bankType,string payMent)
         {
-            string result = "";
-            return result;
+            return "";
         }
 
         /// <summary>
@@ -340,7 +339,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
             //正在退款，还没返回结果
             if (isRefunding)
             {
-                if (this != null && !this.IsDisposed)
+                if (!this.IsDisposed)
                 {
                     //取得当前订单列表 预览以列表为主
                     ListView lvControl = plWaterContentContainer.Visible ? lvWaterList : lvWaterPreview;
@@ -435,7 +434,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                                                 RefundMoney = refundResponse.Result.RefundFee,
                                                 Out_Refund_No = refundResponse.Result.OutRefundNo,
                                                 Gmt_Refund = refundResponse.Result.GmtRefund,
-                                                RefundTime = (int)MelreRo.FenneVex.Common.UnixTimeUtil.GetUnixTime(refundResponse.Result.GmtRefund),
+                                                RefundTime = (int)UnixTimeUtil.GetUnixTime(refundResponse.Result.GmtRefund),
                                                 CouponDiscount = refundResponse.Result.CouponDiscount,
                                                 StoreDiscount = refundResponse.Result.StoreDiscount,
                                                 Dis_Name = refundResponse.Result.DisName
@@ -486,7 +485,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                     }
                     catch
                     {
-                        if (this != null && !this.IsDisposed)
+                        if (!this.IsDisposed)
                         {
                             Invoke(ctrlAction ?? (ctrlAction = new System.Action(() =>
                             {
@@ -505,43 +504,32 @@ namespace MelreRo.FenneVex.Plugin.Cash
         /// <returns></returns>
         static bool IsChinese(string ch)
         {
-            bool isChinese = false;
             // The check is true if even one character in the CJK range U+4E00 to U+9FA5 is
             // present.
-            Match m = System.Text.RegularExpressions.Regex.Match(ch, @"[\u4e00-\u9fa5]");
-            if (m.Success)
-            {
-                isChinese = true;
-            }
-            else
-            {
-                isChinese = false;
-            }
-            return isChinese;
+            return Regex.Match(ch, @"[\u4e00-\u9fa5]").Success;
         }
 
         /// <summary>
         /// 判断报文中的支付方式是字符还是数字
         /// </summary>
-        string m_payment(string cnstr)
+        string GetPaymentCode(string paymentName)
         {
-            string payment = cnstr;
-            bool b = IsChinese(payment);
-            if (b)
+            string payment = paymentName;
+            if (IsChinese(payment))
             {
-                if (cnstr.Contains("微信"))
+                if (paymentName.Contains("微信"))
                 {
                     payment = "wxpay";
                 }
-                if (cnstr.Contains("支付宝"))
+                if (paymentName.Contains("支付宝"))
                 {
                     payment = "alipay";
                 }
-                if (cnstr.Contains("百度"))
+                if (paymentName.Contains("百度"))
                 {
                     payment = "bdpay";
                 }
-                if (cnstr.Contains("翼支付"))
+                if (paymentName.Contains("翼支付"))
                 {
                     payment = "best";
                 }
@@ -630,27 +618,15 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 {
                     ListViewItem listViewItem = new ListViewItem();
                     listViewItem.SubItems[0].Text = item.GuidValue;
-                    string startTime = UnixTimeUtil.UnixTimeToDateTime(item.StartTime);
-                    listViewItem.SubItems.Add(startTime);
-                    string endTime = UnixTimeUtil.UnixTimeToDateTime(item.EndTime);
-                    listViewItem.SubItems.Add(endTime);
-                    int alipay_paid_num = item.Alipay_paid_num;
-                    float alipay_total_pri_paymoney = item.Alipay_total_pri_paymoney;
+                    listViewItem.SubItems.Add(UnixTimeUtil.UnixTimeToDateTime(item.StartTime));
+                    listViewItem.SubItems.Add(UnixTimeUtil.UnixTimeToDateTime(item.EndTime));
                     // Each channel cell shows the amount rounded to 2 places, then a slash, then
                     // the count. For example, 12.345 with 3 orders shows as "12.35/3".
-                    listViewItem.SubItems.Add(GetEffectiveMoney(alipay_total_pri_paymoney) + "/" + alipay_paid_num);
-                    int wxpay_paid_num = item.Wxpay_paid_num;
-                    float wxpay_total_pri_paymoney = item.Wxpay_total_pri_paymoney;
-                    listViewItem.SubItems.Add(GetEffectiveMoney(wxpay_total_pri_paymoney) + "/" + wxpay_paid_num);
-                    int bdpay_paid_num = item.Bdpay_paid_num;
-                    float bdpay_total_pri_paymoney = item.Bdpay_total_pri_paymoney;
-                    listViewItem.SubItems.Add(GetEffectiveMoney(bdpay_total_pri_paymoney) + "/" + bdpay_paid_num);
-                    int bestpay_paid_num = item.Bestpay_paid_num;
-                    float bestpay_total_pri_paymoney = item.Bestpay_total_pri_paymoney;
-                    listViewItem.SubItems.Add(GetEffectiveMoney(bestpay_total_pri_paymoney) + "/" + bestpay_paid_num);
-                    int cashpay_paid_num = item.Cashpay_paid_num;
-                    float cashpay_total_pri_paymoney = item.Cashpay_total_pri_paymoney;
-                    listViewItem.SubItems.Add(GetEffectiveMoney(cashpay_total_pri_paymoney) + "/" + cashpay_paid_num);
+                    listViewItem.SubItems.Add(GetEffectiveMoney(item.Alipay_total_pri_paymoney) + "/" + item.Alipay_paid_num);
+                    listViewItem.SubItems.Add(GetEffectiveMoney(item.Wxpay_total_pri_paymoney) + "/" + item.Wxpay_paid_num);
+                    listViewItem.SubItems.Add(GetEffectiveMoney(item.Bdpay_total_pri_paymoney) + "/" + item.Bdpay_paid_num);
+                    listViewItem.SubItems.Add(GetEffectiveMoney(item.Bestpay_total_pri_paymoney) + "/" + item.Bestpay_paid_num);
+                    listViewItem.SubItems.Add(GetEffectiveMoney(item.Cashpay_total_pri_paymoney) + "/" + item.Cashpay_paid_num);
                     listViewItem.SubItems.Add(item.PrintStatus == 1 ? "已打印" : "未打印");
                     lvAccountList.Items.Add(listViewItem);
                 }
@@ -726,10 +702,10 @@ namespace MelreRo.FenneVex.Plugin.Cash
             if (e.Button == MouseButtons.Right)
             {
                 ListView lv = (ListView)sender;
-                ListView.SelectedIndexCollection sic = lv.SelectedIndices;
+                ListView.SelectedIndexCollection selectedIndices = lv.SelectedIndices;
                 // The context menu opens only when the right-click falls on a list that has a
                 // selected row.
-                if (sic.Count == 0)
+                if (selectedIndices.Count == 0)
                 {
                     return;
                 }
@@ -850,11 +826,11 @@ namespace MelreRo.FenneVex.Plugin.Cash
                     // all five are added into the totals. A channel left null or holding a
                     // non-numeric string makes the parse calls throw. The continuation then shows
                     // that fault, and the label keeps its old text.
-                    var amodel = JsonHelper.Deserialize<SummaryItem>(summarymodel.alipay);
-                    var wmodel = JsonHelper.Deserialize<SummaryItem>(summarymodel.wxpay);
-                    var bmodel = JsonHelper.Deserialize<SummaryItem>(summarymodel.bdpay);
-                    var cmodel = JsonHelper.Deserialize<SummaryItem>(summarymodel.cashpay);
-                    var fmodel = JsonHelper.Deserialize<SummaryItem>(summarymodel.best);
+                    var alipayModel = JsonHelper.Deserialize<SummaryItem>(summarymodel.alipay);
+                    var wxpayModel = JsonHelper.Deserialize<SummaryItem>(summarymodel.wxpay);
+                    var bdpayModel = JsonHelper.Deserialize<SummaryItem>(summarymodel.bdpay);
+                    var cashModel = JsonHelper.Deserialize<SummaryItem>(summarymodel.cashpay);
+                    var bestModel = JsonHelper.Deserialize<SummaryItem>(summarymodel.best);
                     var detailStr = new System.Text.StringBuilder();
 
                     detailStr.AppendFormat("{0}{1}\r\n\r\n", "收款终端:", GlobalCacheService.Instance.ShopConfig.DeviceName);
@@ -866,51 +842,51 @@ namespace MelreRo.FenneVex.Plugin.Cash
                     if (GlobalCacheService.Instance.ShopConfig.Ali_C == 1)
                     {
                         detailStr.Append("支付宝：                                         \r\n");
-                        detailStr.AppendFormat("                 成功      {0}       {1}\r\n", amodel.succ_count, amodel.succ_money);
-                        detailStr.AppendFormat("                 已退      {0}       {1}\r\n", amodel.ref_count, amodel.ref_money);
-                        detailStr.AppendFormat("{0}：{1}\r\n", "小计实收金额", amodel.pri_money);
+                        detailStr.AppendFormat("                 成功      {0}       {1}\r\n", alipayModel.succ_count, alipayModel.succ_money);
+                        detailStr.AppendFormat("                 已退      {0}       {1}\r\n", alipayModel.ref_count, alipayModel.ref_money);
+                        detailStr.AppendFormat("{0}：{1}\r\n", "小计实收金额", alipayModel.pri_money);
                         detailStr.Append("----------------------------------------------\r\n");
                     }
                     if (GlobalCacheService.Instance.ShopConfig.WX_C == 1)
                     {
                         detailStr.Append("微信支付：                                       \r\n");
-                        detailStr.AppendFormat("                 成功      {0}       {1}\r\n", wmodel.succ_count, wmodel.succ_money);
-                        detailStr.AppendFormat("                 已退      {0}       {1}\r\n", wmodel.ref_count, wmodel.ref_money);
-                        detailStr.AppendFormat("{0}：{1}\r\n", "小计实收金额", wmodel.pri_money);
+                        detailStr.AppendFormat("                 成功      {0}       {1}\r\n", wxpayModel.succ_count, wxpayModel.succ_money);
+                        detailStr.AppendFormat("                 已退      {0}       {1}\r\n", wxpayModel.ref_count, wxpayModel.ref_money);
+                        detailStr.AppendFormat("{0}：{1}\r\n", "小计实收金额", wxpayModel.pri_money);
                         detailStr.Append("----------------------------------------------\r\n");
                     }
                     if (GlobalCacheService.Instance.ShopConfig.BD_C == 1)
                     {
                         detailStr.Append("百度钱包：                                       \r\n");
-                        detailStr.AppendFormat("                 成功      {0}       {1}\r\n", bmodel.succ_count, bmodel.succ_money);
-                        detailStr.AppendFormat("                 已退      {0}       {1}\r\n", bmodel.ref_count, bmodel.ref_money);
-                        detailStr.AppendFormat("{0}：{1}\r\n", "小计实收金额", bmodel.pri_money);
+                        detailStr.AppendFormat("                 成功      {0}       {1}\r\n", bdpayModel.succ_count, bdpayModel.succ_money);
+                        detailStr.AppendFormat("                 已退      {0}       {1}\r\n", bdpayModel.ref_count, bdpayModel.ref_money);
+                        detailStr.AppendFormat("{0}：{1}\r\n", "小计实收金额", bdpayModel.pri_money);
                         detailStr.Append("----------------------------------------------\r\n");
                     }
                     if (GlobalCacheService.Instance.ShopConfig.Best_C == 1)
                     {
                         detailStr.Append("翼支付：                                         \r\n");
-                        detailStr.AppendFormat("                 成功      {0}       {1}\r\n", fmodel.succ_count, fmodel.succ_money);
-                        detailStr.AppendFormat("                 已退      {0}       {1}\r\n", fmodel.ref_count, fmodel.ref_money);
-                        detailStr.AppendFormat("{0}：{1}\r\n", "小计实收金额", fmodel.pri_money);
+                        detailStr.AppendFormat("                 成功      {0}       {1}\r\n", bestModel.succ_count, bestModel.succ_money);
+                        detailStr.AppendFormat("                 已退      {0}       {1}\r\n", bestModel.ref_count, bestModel.ref_money);
+                        detailStr.AppendFormat("{0}：{1}\r\n", "小计实收金额", bestModel.pri_money);
                         detailStr.Append("----------------------------------------------\r\n");
                     }
 
                     detailStr.Append("现金支付：                                       \r\n");
-                    detailStr.AppendFormat("                 成功      {0}       {1}\r\n", cmodel.succ_count, cmodel.succ_money);
-                    detailStr.AppendFormat("                 已退      {0}       {1}\r\n", cmodel.ref_count, cmodel.ref_money);
-                    detailStr.AppendFormat("{0}：{1}\r\n", "小计实收金额", cmodel.pri_money);
+                    detailStr.AppendFormat("                 成功      {0}       {1}\r\n", cashModel.succ_count, cashModel.succ_money);
+                    detailStr.AppendFormat("                 已退      {0}       {1}\r\n", cashModel.ref_count, cashModel.ref_money);
+                    detailStr.AppendFormat("{0}：{1}\r\n", "小计实收金额", cashModel.pri_money);
                     detailStr.Append("----------------------------------------------\r\n\r\n");
 
                     // The totals cover all five channels, including ones hidden above, so they can
                     // exceed the sum of the sections shown.
-                    var sstatistics = float.Parse(amodel.succ_money) + float.Parse(wmodel.succ_money) + float.Parse(bmodel.succ_money) + float.Parse(cmodel.succ_money) + float.Parse(fmodel.succ_money);
-                    var scount = int.Parse(amodel.succ_count) + int.Parse(wmodel.succ_count) + int.Parse(bmodel.succ_count) + int.Parse(cmodel.succ_count) + int.Parse(fmodel.succ_count);
-                    var sstatistics2 = float.Parse(amodel.pri_money) + float.Parse(wmodel.pri_money) + float.Parse(bmodel.pri_money) + float.Parse(cmodel.pri_money) + float.Parse(fmodel.pri_money);
-                    var rstatistics = float.Parse(amodel.ref_money) + float.Parse(wmodel.ref_money) + float.Parse(bmodel.ref_money) + float.Parse(cmodel.ref_money) + float.Parse(fmodel.ref_money);
+                    var successTotal = float.Parse(alipayModel.succ_money) + float.Parse(wxpayModel.succ_money) + float.Parse(bdpayModel.succ_money) + float.Parse(cashModel.succ_money) + float.Parse(bestModel.succ_money);
+                    var successCount = int.Parse(alipayModel.succ_count) + int.Parse(wxpayModel.succ_count) + int.Parse(bdpayModel.succ_count) + int.Parse(cashModel.succ_count) + int.Parse(bestModel.succ_count);
+                    var receivedTotal = float.Parse(alipayModel.pri_money) + float.Parse(wxpayModel.pri_money) + float.Parse(bdpayModel.pri_money) + float.Parse(cashModel.pri_money) + float.Parse(bestModel.pri_money);
+                    var refundTotal = float.Parse(alipayModel.ref_money) + float.Parse(wxpayModel.ref_money) + float.Parse(bdpayModel.ref_money) + float.Parse(cashModel.ref_money) + float.Parse(bestModel.ref_money);
 
-                    detailStr.AppendFormat("总金额：{0}    成功订单：{1}\r\n", sstatistics.ToString("f2"), scount.ToString());
-                    detailStr.AppendFormat("实收总计：{0}    退款总计：{1}\r\n", sstatistics2.ToString("f2"), rstatistics.ToString("f2"));
+                    detailStr.AppendFormat("总金额：{0}    成功订单：{1}\r\n", successTotal.ToString("f2"), successCount.ToString());
+                    detailStr.AppendFormat("实收总计：{0}    退款总计：{1}\r\n", receivedTotal.ToString("f2"), refundTotal.ToString("f2"));
                     detailStr.AppendFormat("开始时间：{0}\r\n", summarytime_s);
                     detailStr.AppendFormat("结束时间：{0}\r\n", summarytime_e);
 
@@ -981,12 +957,12 @@ namespace MelreRo.FenneVex.Plugin.Cash
             // seconds and narrowed to int.
             string strStartTime = DateTime.Parse(dataInfo).ToString("yyyy-MM-dd") + " 00:00:00";
             string strEndTime = DateTime.Parse(dataInfo).ToString("yyyy-MM-dd") + " 23:59:59";
-            int startItme = (int)UnixTimeUtil.GetUnixTime(DateTime.Parse(strStartTime));
+            int startTime = (int)UnixTimeUtil.GetUnixTime(DateTime.Parse(strStartTime));
             int endTime = (int)UnixTimeUtil.GetUnixTime(DateTime.Parse(strEndTime));
             Task.Factory.StartNew(() =>
             {
                 //操作本地sqlite数据库
-                GetLocalDBDataList(_orderId,GetPayTypeName(_payMent), _payStatus, startItme, endTime, page);
+                GetLocalDBDataList(_orderId,GetPayTypeName(_payMent), _payStatus, startTime, endTime, page);
             });
         }
 

@@ -82,14 +82,14 @@ namespace MelreRo.FenneVex.Plugin.Cash
         /// <param name="e"></param>
         private void lblNumClick(object sender, EventArgs e)
         {
-            var lablePage = sender as Label;
+            var labelPage = sender as Label;
             // The "..." placeholder, the blank boxes and the page already shown are ignored, so
             // int.Parse below only ever sees a numeric label text.
-            if (lablePage == null || lablePage.Text == "..."||string.IsNullOrWhiteSpace(lablePage.Text)||page.CurrentPage.ToString() == lablePage.Text)
+            if (labelPage == null || labelPage.Text == "..."||string.IsNullOrWhiteSpace(labelPage.Text)||page.CurrentPage.ToString() == labelPage.Text)
             {
                 return;
             }
-            page.CurrentPage = int.Parse(lablePage.Text);
+            page.CurrentPage = int.Parse(labelPage.Text);
             DrawControl(orderId: _orderId, payMent: _payMent, payStatus: _payStatus,callEvent: true);
         }
 
@@ -101,11 +101,11 @@ namespace MelreRo.FenneVex.Plugin.Cash
         private void lblPageNumClick(object sender, EventArgs e)
         {
             var total = GetPageCount();
-            var lablePage = sender as Label;
+            var labelPage = sender as Label;
 
             // The Tag on each nav label picks the action: 1 first, 2 previous, 3 next, 4 last. Tag
             // must be set to an integer string on every label wired to this handler.
-            switch (int.Parse(lablePage.Tag.ToString()))
+            switch (int.Parse(labelPage.Tag.ToString()))
             {
                 case 1://首页
                     page.CurrentPage = 1;
@@ -543,7 +543,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
             if (type == "cash")
             {
                 //权限1收款
-                if (GlobalCacheService.Instance.Session.Job != 2)
+                if (GlobalCacheService.Instance.Session.Job != (int)JobTypeEnum.Manage)
                 {
                     // Staff with Job 2 skip the check. For others, an empty or null rule list also
                     // skips it. First throws if the list lacks key 1, so every non-empty rule list
@@ -583,12 +583,12 @@ namespace MelreRo.FenneVex.Plugin.Cash
             }
             else if (type == "water")
             {//权限2商户流水
-                if (GlobalCacheService.Instance.Session.Job != 2)
+                if (GlobalCacheService.Instance.Session.Job != (int)JobTypeEnum.Manage)
                 {
                     List<UserPowerInfo> userList = GlobalCacheService.Instance.Session.Rule_list;
                     if (userList != null && userList.Count > 0)
                     {
-                        int isEnabled = userList.First(t => t.Key == 2).Value;
+                        int isEnabled = userList.First(t => t.Key == (int)PowerTypeEnum.WaterBill).Value;
                         if (isEnabled == 0)
                         {
                             LFMessageBox.Show("您还未拥有该权限功能！", "提示");
@@ -629,7 +629,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
             }
             else if (type == "account")
             {//权限5
-                if (GlobalCacheService.Instance.Session.Job != 2)
+                if (GlobalCacheService.Instance.Session.Job != (int)JobTypeEnum.Manage)
                 {
                     List<UserPowerInfo> userList = GlobalCacheService.Instance.Session.Rule_list;
                     if (userList != null && userList.Count > 0)
@@ -666,7 +666,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
             }
             else
             {//权限31
-                if (GlobalCacheService.Instance.Session.Job != 2)
+                if (GlobalCacheService.Instance.Session.Job != (int)JobTypeEnum.Manage)
                 {
                     List<UserPowerInfo> userList = GlobalCacheService.Instance.Session.Rule_list;
                     if (userList != null && userList.Count > 0)
@@ -766,9 +766,9 @@ namespace MelreRo.FenneVex.Plugin.Cash
         /// <summary>
         /// 键盘按键实献
         /// </summary>
-        /// <param name="ascii"></param>
+        /// <param name="keyCode"></param>
         /// <param name="action"></param>
-        private void KeyboardActionImplementation(int ascii, int action)
+        private void KeyboardActionImplementation(int keyCode, int action)
         {
             // While a non-cash view is open, keys are ignored completely: there is no key styling
             // and the amount does not change. NavigateMenu sets this flag for every view except
@@ -777,29 +777,28 @@ namespace MelreRo.FenneVex.Plugin.Cash
             int key = -1;
             var signEnum = ComputeSignEnum.NULL;
 
-            // Virtual-key codes 96-105 are the numeric keypad digits and 48-57 the top-row digits;
-            // both map to 0-9. Any other code leaves key at -1 unless the switch below assigns it.
-            if (ascii >= 96 && ascii <= 105) { key = ascii - 96; }
-            if (ascii >= 48 && ascii <= 57) { key = ascii - 48; }
+            // The numeric keypad digits and the top-row digits both map to 0-9. Any other code leaves key at -1 unless the switch below assigns it.
+            if (keyCode >= (int)Keys.NumPad0 && keyCode <= (int)Keys.NumPad9) { key = keyCode - (int)Keys.NumPad0; }
+            if (keyCode >= (int)Keys.D0 && keyCode <= (int)Keys.D9) { key = keyCode - (int)Keys.D0; }
 
             // 8退格 13回车 27退出
-            switch (ascii)
+            switch (keyCode)
             {
                 // Backspace is mapped to 888, not its own code. The key then stays non-negative
                 // and passes the KeyUp check below, and ComputeAmount receives it with the Del
                 // sign.
-                case 8: key = 888; signEnum = ComputeSignEnum.Del; break;
-                case 13: key = ascii; signEnum = ComputeSignEnum.Enter; break;
-                case 27: key = ascii; signEnum = ComputeSignEnum.Esc; break;
-                case 38: key = ascii; signEnum = ComputeSignEnum.UpOrDown; break;
-                case 40: key = ascii; signEnum = ComputeSignEnum.UpOrDown; break;
-                // Codes 190 (main-keyboard period) and 110 (keypad decimal) both fall through to
-                // key 110. One _keyboardDic entry and one Dot sign therefore serve both keys.
-                case 190:
-                case 110: key = 110; signEnum = ComputeSignEnum.Dot; break;
+                case (int)Keys.Back: key = 888; signEnum = ComputeSignEnum.Del; break;
+                case (int)Keys.Enter: key = keyCode; signEnum = ComputeSignEnum.Enter; break;
+                case (int)Keys.Escape: key = keyCode; signEnum = ComputeSignEnum.Esc; break;
+                case (int)Keys.Up: key = keyCode; signEnum = ComputeSignEnum.UpOrDown; break;
+                case (int)Keys.Down: key = keyCode; signEnum = ComputeSignEnum.UpOrDown; break;
+                // The main-keyboard period and the keypad decimal both fall through to the
+                // Decimal key. One _keyboardDic entry and one Dot sign therefore serve both keys.
+                case (int)Keys.OemPeriod:
+                case (int)Keys.Decimal: key = (int)Keys.Decimal; signEnum = ComputeSignEnum.Dot; break;
             }
             //执行软键盘控件样式事件
-            _keyboardDic[key]((int)action);
+            _keyboardDic[key](action);
 
             // Amount and navigation logic runs only on KeyUp (or a later action value) and only
             // for mapped keys. A KeyDown changes style alone, so one press is counted once.

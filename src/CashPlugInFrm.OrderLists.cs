@@ -17,10 +17,11 @@ using MelreRo.FenneVex.Resources;
 using MelreRo.FenneVex.Domain.Config;
 using MelreRo.FenneVex.Infrastructure;
 using MelreRo.FenneVex.Domain;
+using MelreRo.FenneVex.Domain.Enum;
 
 namespace MelreRo.FenneVex.Plugin.Cash
 {
-    public partial class CashPlugInFrm : MelreRo.FenneVex.PluginApi.BaseForm
+    public partial class CashPlugInFrm : BaseForm
     {
         private void AddPayRecord(OrderItem orderItem)
         {
@@ -77,7 +78,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 }
                 // A zero or null add time shows "0". Otherwise the formatted time drops its first
                 // five characters.
-                item.SubItems.Add((orderItem.AddTime == null || orderItem.AddTime == 0) ? "0" : UnixTimeUtil.UnixTimeToDateTime(int.Parse(orderItem.AddTime.ToString())).Substring(5));
+                item.SubItems.Add((orderItem.AddTime == null || orderItem.AddTime == 0) ? "0" : UnixTimeUtil.UnixTimeToDateTime(orderItem.AddTime.Value).Substring(5));
                 item.SubItems[5].Tag = orderItem.AddTime;
 
                 // Is_Refund takes priority over PayStatus: 1 means cancelled, 2 refunded, and only
@@ -85,10 +86,10 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 string status = "待付款";
                 switch (orderItem.Is_Refund)
                 {
-                    case 0:
+                    case (int)RefundStatusTypeEnum.NoRefund:
                         switch (orderItem.PayStatus ?? 0)
                         {
-                            case 1:
+                            case (int)PayStatusTypeEnum.Success:
                                 status = "成功";
                                 // The success count and total are kept as label text and grow by
                                 // one record per successful row added here; the labels must hold a
@@ -97,15 +98,15 @@ namespace MelreRo.FenneVex.Plugin.Cash
                                 // Example: a label showing 12.5 and a PayMoney of 3 becomes 15.5.
                                 lblCashAmount.Text = (float.Parse(lblCashAmount.Text) + orderItem.PayMoney).ToString();
                                 break;
-                            case 2:
+                            case (int)PayStatusTypeEnum.Fail:
                                 status = "失败";
                                 break;
                         }
                         break;
-                    case 1:
+                    case (int)OrderStatusTypeEnum.Cancel:
                         status = "已撤销";
                         break;
-                    case 2:
+                    case (int)RefundStatusTypeEnum.Success:
                         status = "已退款";
                         break;
                 }
@@ -135,7 +136,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
             else
             {
                 // A null record only writes a log entry; the list and totals stay unchanged.
-                LogUtil.BehaviorLog(string.Format("AddPayRecord orderItem is null"));
+                LogUtil.BehaviorLog("AddPayRecord orderItem is null");
             }
         }
 
@@ -144,7 +145,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
         /// the preview list, but account and printed state sit at 7 and 8, and there is no separate
         /// Payment column.
         /// </summary>
-        private void AddWaterListRecord(List<OrderItem> orderItem)
+        private void AddWaterListRecord(List<OrderItem> orderItems)
         {
             lvWaterList.Visible = true;
             lvWaterList.GridLines = false;
@@ -181,75 +182,75 @@ namespace MelreRo.FenneVex.Plugin.Cash
             lvWaterList.BeginUpdate();
             lvWaterList.Items.Clear();
 
-            if (orderItem != null && orderItem.Count > 0)
+            if (orderItems != null && orderItems.Count > 0)
             {
                 int counter = 0;
-                foreach (var item1 in orderItem)
+                foreach (var order in orderItems)
                 {
                     ListViewItem item = new ListViewItem();
-                    item.Tag = item1;
-                    item.SubItems[0].Text = item1.AddTime.ToString();
-                    item.SubItems.Add(item1.OrderId);
-                    item.SubItems[1].Tag = item1.ShopName;
-                    item.SubItems.Add(item1.PayMoney.ToString());
+                    item.Tag = order;
+                    item.SubItems[0].Text = order.AddTime.ToString();
+                    item.SubItems.Add(order.OrderId);
+                    item.SubItems[1].Tag = order.ShopName;
+                    item.SubItems.Add(order.PayMoney.ToString());
                     // Received amount stays blank for unpaid or failed payments that were not
                     // refunded.
-                    if (item1.Is_Refund == 0 && (item1.PayStatus == 0 || item1.PayStatus == 2))
+                    if (order.Is_Refund == (int)RefundStatusTypeEnum.NoRefund && (order.PayStatus == (int)PayStatusTypeEnum.Pending || order.PayStatus == (int)PayStatusTypeEnum.Fail))
                     {
                         item.SubItems.Add("");
                     }
                     else
                     {
-                        item.SubItems.Add(item1.Pri_Paymoney.ToString());
+                        item.SubItems.Add(order.Pri_Paymoney.ToString());
                     }
                     // Records whose account text marks a cash payment are retagged as "cash"
                     // before the type name is looked up; this changes the stored record.
-                    if (item1.Buyer_Account == "现金支付")
+                    if (order.Buyer_Account == "现金支付")
                     {
-                        item1.Payment = "cash";
+                        order.Payment = "cash";
                     }
-                    item.SubItems.Add(GetPayTypeName(item1.Payment));
+                    item.SubItems.Add(GetPayTypeName(order.Payment));
                     // The time is converted once for the check and once for display. Its first
                     // five characters are cut, as in the preview list.
-                    item.SubItems.Add(string.IsNullOrWhiteSpace(ConvertTimeToString(item1.AddTime)) ? "" : ConvertTimeToString(item1.AddTime).Substring(5));
+                    item.SubItems.Add(string.IsNullOrWhiteSpace(ConvertTimeToString(order.AddTime)) ? "" : ConvertTimeToString(order.AddTime).Substring(5));
                     // The raw add time is kept on the time cell's Tag next to the formatted text.
-                    item.SubItems[5].Tag = item1.AddTime;
+                    item.SubItems[5].Tag = order.AddTime;
 
                     string status = "待付款";
-                    switch (item1.Is_Refund)
+                    switch (order.Is_Refund)
                     {
-                        case 0:
-                            switch (item1.PayStatus ?? 0)
+                        case (int)RefundStatusTypeEnum.NoRefund:
+                            switch (order.PayStatus ?? 0)
                             {
-                                case 1:
+                                case (int)PayStatusTypeEnum.Success:
                                     status = "成功";
                                     break;
-                                case 2:
+                                case (int)PayStatusTypeEnum.Fail:
                                     status = "失败";
                                     break;
                             }
                             break;
-                        case 1:
+                        case (int)OrderStatusTypeEnum.Cancel:
                             status = "已撤销";
                             break;
-                        case 2:
+                        case (int)RefundStatusTypeEnum.Success:
                             status = "已退款";
                             break;
                     }
                     item.SubItems.Add(status);
-                    item.SubItems.Add(item1.Buyer_Account);
-                    item.SubItems.Add(item1.IsPrint ? "是" : "否");
-                    item.SubItems.Add(item1.NickName);
-                    item.SubItems.Add(item1.PayTime.ToString());
-                    item.SubItems.Add(item1.PayType.ToString());
-                    item.SubItems.Add(item1.Is_Refund.ToString());
-                    item.SubItems.Add(item1.RefundMoney.ToString());
-                    item.SubItems.Add(item1.RefundTime.ToString());
-                    item.SubItems.Add(item1.Reason);
-                    item.SubItems.Add(item1.CouponDiscount.ToString());
-                    item.SubItems.Add(item1.StoreDiscount.ToString());
-                    item.SubItems.Add(item1.Dis_Name);
-                    item.SubItems.Add(item1.TotalMoney.ToString());
+                    item.SubItems.Add(order.Buyer_Account);
+                    item.SubItems.Add(order.IsPrint ? "是" : "否");
+                    item.SubItems.Add(order.NickName);
+                    item.SubItems.Add(order.PayTime.ToString());
+                    item.SubItems.Add(order.PayType.ToString());
+                    item.SubItems.Add(order.Is_Refund.ToString());
+                    item.SubItems.Add(order.RefundMoney.ToString());
+                    item.SubItems.Add(order.RefundTime.ToString());
+                    item.SubItems.Add(order.Reason);
+                    item.SubItems.Add(order.CouponDiscount.ToString());
+                    item.SubItems.Add(order.StoreDiscount.ToString());
+                    item.SubItems.Add(order.Dis_Name);
+                    item.SubItems.Add(order.TotalMoney.ToString());
                     // Striping here follows the running counter, so the first row stays white.
                     if (counter % 2 != 0)
                     {
@@ -270,29 +271,29 @@ namespace MelreRo.FenneVex.Plugin.Cash
         /// Null or blank input gives an empty string. Otherwise the value must parse as an int Unix
         /// time, or int.Parse throws.
         /// </summary>
-        private string ConvertTimeToString(object sender)
+        private string ConvertTimeToString(object value)
         {
-            if (sender == null || string.IsNullOrWhiteSpace(sender.ToString()))
+            if (value == null || string.IsNullOrWhiteSpace(value.ToString()))
             {
                 return string.Empty;
             }
 
-            return UnixTimeUtil.UnixTimeToDateTime(int.Parse(sender.ToString()));
+            return UnixTimeUtil.UnixTimeToDateTime(int.Parse(value.ToString()));
         }
 
         /// <summary>
         /// Null or blank input gives default(T), for example 0 for float. Other values go through
         /// Convert.ChangeType and throw if they cannot be converted.
         /// </summary>
-        private T ConvertToType<T>(object sender)
+        private T ConvertToType<T>(object value)
         {
-            if (sender == null || string.IsNullOrWhiteSpace(sender.ToString()))
+            if (value == null || string.IsNullOrWhiteSpace(value.ToString()))
             {
                 return default(T);
             }
             else
             {
-                return (T)Convert.ChangeType(sender, typeof(T));
+                return (T)Convert.ChangeType(value, typeof(T));
             }
         }
 
@@ -302,7 +303,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
         /// </summary>
         private void UpdatePayRecord(bool isPrint, OrderItem orderItem, int index = 0)
         {
-            if (this != null && !this.IsDisposed)
+            if (!this.IsDisposed)
             {
                 // Invoke blocks the calling thread until the update has run on the UI thread.
                 this.Invoke(new Action(() =>
@@ -319,8 +320,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                     {
                         lvWaterPreview.Items[index].SubItems[4].Text = orderItem.Buyer_Account;
                     }
-                    int payTime = 0;
-                    payTime = orderItem.PayTime ?? 0;
+                    int payTime = orderItem.PayTime ?? 0;
                     // Pay time is written here only when positive, then written again
                     // unconditionally below.
                     if (payTime > 0)
@@ -329,8 +329,8 @@ namespace MelreRo.FenneVex.Plugin.Cash
                     }
                     // Received amount is blanked for unpaid or failed payments, or when refund
                     // flag or amount is null; this overwrites the value written to column 3 above.
-                    lvWaterPreview.Items[index].SubItems[3].Text = ((orderItem.Is_Refund == 0 &&
-                        (orderItem.PayStatus == 0 || orderItem.PayStatus == 2)) || orderItem.Is_Refund == null ||
+                    lvWaterPreview.Items[index].SubItems[3].Text = ((orderItem.Is_Refund == (int)RefundStatusTypeEnum.NoRefund &&
+                        (orderItem.PayStatus == (int)PayStatusTypeEnum.Pending || orderItem.PayStatus == (int)PayStatusTypeEnum.Fail)) || orderItem.Is_Refund == null ||
                         orderItem.Pri_Paymoney == null ? string.Empty : orderItem.Pri_Paymoney.ToString());
 
                     // Starts from the status already shown, so a record whose Is_Refund or
@@ -338,10 +338,10 @@ namespace MelreRo.FenneVex.Plugin.Cash
                     string status = lvWaterPreview.Items[index].SubItems[6].Text;
                     switch (orderItem.Is_Refund)
                     {
-                        case 0:
+                        case (int)RefundStatusTypeEnum.NoRefund:
                             switch (orderItem.PayStatus ?? 0)
                             {
-                                case 1:
+                                case (int)PayStatusTypeEnum.Success:
                                     // Count and total grow only when a row first turns to success,
                                     // so repeated updates for an already successful record do not
                                     // add it twice.
@@ -352,15 +352,15 @@ namespace MelreRo.FenneVex.Plugin.Cash
                                         lblCashAmount.Text = (float.Parse(lblCashAmount.Text) + orderItem.PayMoney).ToString();
                                     }
                                     break;
-                                case 2:
+                                case (int)PayStatusTypeEnum.Fail:
                                     status = "失败";
                                     break;
                             }
                             break;
-                        case 1:
+                        case (int)OrderStatusTypeEnum.Cancel:
                             status = "已撤销";
                             break;
-                        case 2:
+                        case (int)RefundStatusTypeEnum.Success:
                             status = "已退款";
                             break;
                     }
@@ -446,7 +446,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                             // Refund stays offered only when the received amount differs from the
                             // paid amount and is neither "0" nor blank. Both are compared as
                             // trimmed display text.
-                            tsmiRefund.Visible = (selectedItem.SubItems[2].Text.Trim().Equals(priPaymoney) || priPaymoney.Equals("0") || string.IsNullOrWhiteSpace(priPaymoney)) ? false : true;
+                            tsmiRefund.Visible = !(selectedItem.SubItems[2].Text.Trim().Equals(priPaymoney) || priPaymoney.Equals("0") || string.IsNullOrWhiteSpace(priPaymoney));
 
                             cmsWaterPreviewRightCatalog.Show(Cursor.Position);
 

@@ -1,3 +1,4 @@
+using MelreRo.FenneVex.Domain.Enum;
 using MelreRo.FenneVex.Domain.Model;
 using MelreRo.FenneVex.Infrastructure;
 using MelreRo.FenneVex.PluginApi;
@@ -21,17 +22,17 @@ namespace MelreRo.FenneVex.Plugin.Cash
             if (!lblEnter.Enabled)
                 return;
 
-            if (this._setup == 0)
+            if (this._setup == (int)PaymentProcessStatusEnum.BeginOrder)
                 this.KeyboardStatus(false);
 
             switch (_setup)
             {
-                case 0:
+                case (int)PaymentProcessStatusEnum.BeginOrder:
                     payChannelControl.Active(lblMoney.Text);
                     ++_setup;
                     break;
                 case 1:
-                    bool flag = true;
+                    bool canPay = true;
                     AliCouponInfo aliCouponInfo = payChannelControl.GetSelectedAliCouponInfo();
                     if (aliCouponInfo != null)
                     {
@@ -40,11 +41,11 @@ namespace MelreRo.FenneVex.Plugin.Cash
                         // blocking payment.
                         if (decimal.TryParse(lblMoney.Text, out money) && aliCouponInfo.MinConsume > money)
                         {
-                            Plugin.Cash.Controls.LFMessageBox.Show(string.Format("付款金额小于单品优惠最低消费金额"));
-                            flag = false;
+                            Plugin.Cash.Controls.LFMessageBox.Show("付款金额小于单品优惠最低消费金额");
+                            canPay = false;
                         }
                     }
-                    if (flag)
+                    if (canPay)
                     {
                         int num = payChannelControl.Enter();
                         // Only adds the confirm result while still on step 1, so Enter cannot push
@@ -59,14 +60,14 @@ namespace MelreRo.FenneVex.Plugin.Cash
                         }
                     }
                     break;
-                case 2:
+                case (int)PaymentProcessStatusEnum.Paying:
                     payChannelControl.UnActive();
                     break;
             }
         }
 
         #region 事件
-        private static void dy(Task t)
+        private static void ObserveException(Task t)
         {
             // Reading Exception marks a faulted task's error as observed, so on .NET 4.0 its
             // finalizer does not rethrow it and end the process.

@@ -2,6 +2,8 @@ namespace MelreRo.FenneVex.Plugin.Cash
 {
     using MelreRo.FenneVex.Application;
     using MelreRo.FenneVex.Common;
+    using MelreRo.FenneVex.Domain.Enum;
+    using MelreRo.FenneVex.Domain.Model;
     using MelreRo.FenneVex.PluginApi;
     using System;
     using System.Collections.Generic;
@@ -25,7 +27,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 dynamic message = loginJson.message;
                 dynamic job = loginJson.job;
                 bool hasRefundRight = true;
-                if (job != 2)
+                if (job != (int)JobTypeEnum.Manage)
                 {
                     dynamic ruleId = loginJson.rule_id;
                     if (ruleId != null && ruleId.Value != "")
@@ -63,7 +65,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
             {
                 if (item.Tag != null)
                 {
-                    MelreRo.FenneVex.Domain.Model.OrderItem tagItem = item.Tag as MelreRo.FenneVex.Domain.Model.OrderItem;
+                    OrderItem tagItem = item.Tag as OrderItem;
                     if (tagItem != null)
                     {
                         if (tagItem.Payment == "cash")
@@ -76,7 +78,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                         }
                         else
                         {
-                            refundMethod = string.Concat(tagItem.Bank_Type, ".", this.m_payment(tagItem.Payment), ".refund_order");
+                            refundMethod = string.Concat(tagItem.Bank_Type, ".", this.GetPaymentCode(tagItem.Payment), ".refund_order");
                         }
                         tradeNo = tagItem.TradeNo;
                         addTime = tagItem.AddTime.ToString();
@@ -84,16 +86,15 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 }
                 string refundResult = this._cashService.NewRefund(item.SubItems[1].Text, refundMoney, reason, mid, this.GetPayTypeEnum(item.SubItems[4].Text), refundMethod, tradeNo, addTime, GlobalCacheService.Instance.GuidValue);
                 dynamic refundJson = JsonHelper.Deserialize<object>(refundResult);
-                dynamic success = refundJson.message;
-                if (success == "SUCCESS")
+                dynamic refundMessage = refundJson.message;
+                if (refundMessage == "SUCCESS")
                 {
-                    dynamic orderStatus = refundJson;
-                    MelreRo.FenneVex.Domain.Model.OrderItem orderItem = this._cashWaterService.GetOrderItemByOrderId(item.SubItems[1].Text);
+                    OrderItem orderItem = this._cashWaterService.GetOrderItemByOrderId(item.SubItems[1].Text);
                     if (orderItem == null)
                     {
-                        orderItem = new MelreRo.FenneVex.Domain.Model.OrderItem();
-                        string service = orderStatus.service;
-                        orderItem.Payment = service.Split(new char[] { '.' })[1].ToString();
+                        orderItem = new OrderItem();
+                        string service = refundJson.service;
+                        orderItem.Payment = service.Split(new char[] { '.' })[1];
                         string detail = this._cashService.NewGetOrderDetailByOrderId(item.SubItems[1].Text, this.GetPayTypeEnum(orderItem.Payment), "", "", "", "");
                         dynamic detailJson = JsonHelper.Deserialize(detail);
                         if (detailJson != null)
@@ -135,23 +136,22 @@ namespace MelreRo.FenneVex.Plugin.Cash
                         }
                     }
                     this.isRefunding = false;
-                    orderItem.OrderId = orderStatus.orderid.Value.ToString();
-                    orderItem.Is_Refund = int.Parse(orderStatus.is_refund.Value.ToString());
+                    orderItem.OrderId = refundJson.orderid.Value.ToString();
+                    orderItem.Is_Refund = int.Parse(refundJson.is_refund.Value.ToString());
                     float previousRefundMoney = orderItem.RefundMoney ?? 0f;
-                    orderItem.RefundMoney = float.Parse(orderStatus.refundmoney.Value.ToString());
-                    orderItem.RefundTime = int.Parse(orderStatus.refundtime.Value.ToString());
+                    orderItem.RefundMoney = float.Parse(refundJson.refundmoney.Value.ToString());
+                    orderItem.RefundTime = int.Parse(refundJson.refundtime.Value.ToString());
                     orderItem.Reason = reason;
                     orderItem.Pri_Paymoney = float.Parse(Convert.ToDecimal(orderItem.Pri_Paymoney - orderItem.RefundMoney).ToString("F2"));
                     orderItem.RefundNum += 1;
                     this.PrintDataInfo(orderItem, "已退款", "已退款");
                     orderItem.RefundMoney = previousRefundMoney + orderItem.RefundMoney;
-                    if (orderStatus != null && item.SubItems[1].Text == orderStatus.orderid.Value)
+                    if (refundJson != null && item.SubItems[1].Text == refundJson.orderid.Value)
                     {
-                        bool updataLDBFail = true;
-                        updataLDBFail = this.UpdateLocalDBDataInfo2(orderItem);
+                        bool isUpdated = this.TryUpdateLocalDBDataInfo(orderItem);
                         if (!this.IsDisposed)
                         {
-                            this.Invoke(new Action(() => this.ShowRefundResult(item, orderItem, updataLDBFail)));
+                            this.Invoke(new Action(() => this.ShowRefundResult(item, orderItem, isUpdated)));
                         }
                     }
                 }
@@ -160,7 +160,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                     this.isRefunding = false;
                     if (!this.IsDisposed)
                     {
-                        this.Invoke(new Action(() => MessageBox.Show(this, (string)success)));
+                        this.Invoke(new Action(() => MessageBox.Show(this, (string)refundMessage)));
                     }
                 }
                 if (!this.IsDisposed)

@@ -1,6 +1,7 @@
 using MelreRo.FenneVex.Common;
 using MelreRo.FenneVex.Application;
 using MelreRo.FenneVex.Domain;
+using MelreRo.FenneVex.Domain.Enum;
 using MelreRo.FenneVex.Domain.Model;
 using MelreRo.FenneVex.Infrastructure.Repository;
 using MelreRo.FenneVex.PluginApi;
@@ -80,7 +81,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 // Message 1126 is handled entirely here and returns without calling base.WndProc.
                 // A zero LParam means the result is read from payChannelControl; otherwise LParam
                 // carries an ANSI order id that is looked up in the water service.
-                case 1126://新消息来了
+                case PayChannelControl.WM_NEWORDER://新消息来了
                     if (m.LParam == IntPtr.Zero)
                     {
                         var orderItem = payChannelControl.GetResult();
@@ -184,11 +185,11 @@ namespace MelreRo.FenneVex.Plugin.Cash
             // shows the vertical scrollbar and stops. Until that point it hides the bar and
             // restarts on every tick.
             System.Windows.Forms.Timer scrollTime = new System.Windows.Forms.Timer();
-            scrollTime.Tick += new EventHandler((object param0, System.EventArgs param1) =>
+            scrollTime.Tick += new EventHandler((object sender, System.EventArgs e) =>
             {
                 if (lvWaterPreview.Items.Count > 3)
                 {
-                    ShowScrollBar((int)lvWaterPreview.Handle, 1, 1);
+                    ShowScrollBar((int)lvWaterPreview.Handle, SB_VERT, 1);
                     scrollTime.Stop();
                 }
                 else
@@ -199,7 +200,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                     {
                         this.Invoke(new Action(() =>
                         {
-                            ShowScrollBar((int)lvWaterPreview.Handle, 1, 0);
+                            ShowScrollBar((int)lvWaterPreview.Handle, SB_VERT, 0);
                         }));
                         scrollTime.Start();
                     }
@@ -240,7 +241,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
         private void InitCashFormStatus()
         {
             lblMoney.Text = "0";
-            _setup = 0;
+            _setup = (int)PaymentProcessStatusEnum.BeginOrder;
             // A 1x25 image list is used only to set the row height to 25 pixels.
             lvWaterPreview.SmallImageList = new System.Windows.Forms.ImageList()
             {
@@ -298,7 +299,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 KeyboardActionImplementation(Convert.ToInt32(((Control)sender).Tag), 2);
             });
 
-            _keyboardDic[13] = new KeyboardStyleAction(delegate(int action)
+            _keyboardDic[(int)Keys.Enter] = new KeyboardStyleAction(delegate(int action)
             {
                 KeyboardStyleImplementation(lblEnter, action);
             });
@@ -308,7 +309,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 KeyboardActionImplementation(Convert.ToInt32(((Control)sender).Tag), 2);
             });
 
-            _keyboardDic[27] = new KeyboardStyleAction(delegate(int action)
+            _keyboardDic[(int)Keys.Escape] = new KeyboardStyleAction(delegate(int action)
             {
                 KeyboardStyleImplementation(lblReset, action);
             });
@@ -318,30 +319,30 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 KeyboardActionImplementation(Convert.ToInt32(((Control)sender).Tag), 2);
             });
 
-            _keyboardDic[110] = new KeyboardStyleAction(delegate(int action)
+            _keyboardDic[(int)Keys.Decimal] = new KeyboardStyleAction(delegate(int action)
             {
                 KeyboardStyleImplementation(lblKDot, action);
             });
 
-            // Keys 38, 40 and 888 are registered with no visual style. This lets their lookups
+            // Up, Down and 888 are registered with no visual style. This lets their lookups
             // succeed without changing any label.
-            _keyboardDic[38] = new KeyboardStyleAction(delegate(int action) { });
-            _keyboardDic[40] = new KeyboardStyleAction(delegate(int action) { });
+            _keyboardDic[(int)Keys.Up] = new KeyboardStyleAction(delegate(int action) { });
+            _keyboardDic[(int)Keys.Down] = new KeyboardStyleAction(delegate(int action) { });
             _keyboardDic[888] = new KeyboardStyleAction(delegate(int action) { });
 
             lblK00.Click += new EventHandler((object sender, System.EventArgs e) =>
             {
-                // The "00" key sends keycode 96 twice, which enters two zeros.
-                KeyboardActionImplementation(96, 2);
-                KeyboardActionImplementation(96, 2);
+                // The "00" key sends the keypad 0 twice, which enters two zeros.
+                KeyboardActionImplementation((int)Keys.NumPad0, 2);
+                KeyboardActionImplementation((int)Keys.NumPad0, 2);
             });
 
             this.KeyDown += new KeyEventHandler((object sender, KeyEventArgs e) =>
             {
-                KeyboardActionImplementation(e.KeyValue, 0);
+                KeyboardActionImplementation(e.KeyValue, (int)ServiceInterface.Cash.Keyboard.Action.KeyDown);
                 // Unless another form holds the keyboard lock, the key press for keycode 40 is
                 // suppressed on key down, and for keycode 38 on key up.
-                if (!_isKeyboardLockForOtherForm && e.KeyValue == 40)
+                if (!_isKeyboardLockForOtherForm && e.KeyValue == (int)Keys.Down)
                 {
                     e.SuppressKeyPress = true;
                 }
@@ -349,8 +350,8 @@ namespace MelreRo.FenneVex.Plugin.Cash
 
             this.KeyUp += new KeyEventHandler((object sender, KeyEventArgs e) =>
             {
-                KeyboardActionImplementation(e.KeyValue, 1);
-                if (!_isKeyboardLockForOtherForm && e.KeyValue == 38)
+                KeyboardActionImplementation(e.KeyValue, (int)ServiceInterface.Cash.Keyboard.Action.KeyUp);
+                if (!_isKeyboardLockForOtherForm && e.KeyValue == (int)Keys.Up)
                 {
                     e.SuppressKeyPress = true;
                 }
@@ -366,7 +367,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
 
                 // _setup counts how far the payment flow has advanced. At 0, cancelling clears the
                 // amount and re-enables the keypad.
-                if (_setup == 0)
+                if (_setup == (int)PaymentProcessStatusEnum.BeginOrder)
                 {
                     lblMoney.Text = "0";
                     KeyboardStatus(true, 0);
@@ -379,7 +380,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                     // Esc never drives _setup below zero.
                     int tag = payChannelControl.Esc();
                     _setup -= tag;
-                    if (_setup == 0)
+                    if (_setup == (int)PaymentProcessStatusEnum.BeginOrder)
                     {
                         _payProcessActionDic["CancelPay"]();
                     }
@@ -429,7 +430,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
                 // Job 2 skips the permission check. For other jobs, rule key 4 with value 0 blocks
                 // cancelling. An empty or null rule list allows it. First throws if the list is
                 // non-empty but has no key 4.
-                if (GlobalCacheService.Instance.Session.Job!=2)
+                if (GlobalCacheService.Instance.Session.Job != (int)JobTypeEnum.Manage)
                     {
                         var lstPower = GlobalCacheService.Instance.Session.Rule_list;//权限判断
                         if (lstPower != null && lstPower.Count>0)
@@ -462,7 +463,7 @@ namespace MelreRo.FenneVex.Plugin.Cash
             lblSignOut.Click += new EventHandler((object sender, System.EventArgs e) =>
             {
                 // Same check as for cancel, but using rule key 5 for settlement.
-                if (GlobalCacheService.Instance.Session.Job!=2)
+                if (GlobalCacheService.Instance.Session.Job != (int)JobTypeEnum.Manage)
                     {
                         var lstPower = GlobalCacheService.Instance.Session.Rule_list;//权限判断
                         if (lstPower != null && lstPower.Count>0)

@@ -24,7 +24,7 @@ namespace MelreRo.FenneVex.Plugin.Cash.Controls
     /// </summary>
     public class PayChannelControl : UserControl
     {
-        private const int WM_NEWORDER = 1126;
+        internal const int WM_NEWORDER = 1126;
         private static int _orderCount;
 
         private readonly Label lblAmount = new Label { Dock = DockStyle.Top, Height = 50, TextAlign = ContentAlignment.MiddleCenter, Font = new Font("Microsoft YaHei", 16F, FontStyle.Bold) };
